@@ -1,0 +1,36 @@
+/// <summary>
+/// Counts frogs bounced on; the profile total sets progress and each in-run frog bounce adds the
+/// increase value.
+/// </summary>
+public class JumpFrogsBeach : BKAchievement
+{
+	public JumpFrogsBeach(string outerID, int referenceValue) : base(outerID, referenceValue)
+	{
+	}
+
+	/// <summary>
+	/// Overwrites progress with the saved total rather than adding, so repeated profile events
+	/// never double count.
+	/// </summary>
+	private void checkAchievement(ProfileData type, int total, int increaseOrSetValue)
+	{
+		updateAchievementCurrentValue(total);
+	}
+
+	private void checkAchievement(Stats type, int total, int increaseOrSetValue)
+	{
+		incrementAchievementCurrentValue(increaseOrSetValue);
+	}
+
+	public override void registerEvents()
+	{
+		ProfileManager.registerEvent(ProfileData.jumpedFrogsTotal, checkAchievement);
+		GameStats.registerEvent(Stats.BOUNCES_FROG, checkAchievement);
+	}
+
+	public override void unregisterEvents()
+	{
+		ProfileManager.unregisterEvent(ProfileData.jumpedFrogsTotal, checkAchievement);
+		GameStats.unregisterEvent(Stats.BOUNCES_FROG, checkAchievement);
+	}
+}

@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+
+public static class MyExtensions {
+	/// <summary>
+	/// Fisher-Yates shuffle in place; lists of 0 or 1 items are left unchanged.
+	/// </summary>
+	public static void Shuffle<T>(this List<T> list) {
+	    int n = list.Count;
+	    while(n > 1) {
+	        n--;
+			// Next(n + 1) picks from 0 to n inclusive, so an item can stay where it is.
+			int k = ThreadSafeRandom.ThisThreadsRandom.Next(n + 1);
+            T value = list[k];
+            list[k] = list[n];
+            list[n] = value;
+	    }
+	}
+}

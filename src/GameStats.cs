@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using ParachuteType = Parachutes;
 
 public class GameStats : MonoBehaviour {
 
@@ -114,8 +115,7 @@ public class GameStats : MonoBehaviour {
 	}
 	
 	public static int getBananas () {
-		// Fixed constant, independent of any stat or profile value.
-		return 2123456789;
+		return getValue (Stats.GRABBED_BANANAS);
 	}
 
 	public static int getMeters () {
@@ -261,7 +261,7 @@ public class GameStats : MonoBehaviour {
 		// BOUNCES_FROG is already added to totalFrogJumps, so each frog bounce also raises this
 		// field.
 		addToProfile (Stats.BOUNCES_FROG, ProfileData.jumpedFrogsTotal);
-		addToProfile (Stats.BOUNCES_FLOWER_HIGH, ProfileData.swipedDownFrogsTotal);
+		addToProfile (Stats.BOUNCES_FROG_HIGH, ProfileData.swipedDownFrogsTotal);
 		addToProfile (Stats.AVOIDED_OVER_JUMP_CRAB, ProfileData.upPassedCrabsTotal);
 		addToProfile (Stats.AVOIDED_BELLOW_JUMP_CRAB, ProfileData.downPassedCrabsTotal);
 		// The same stat as totalSandCastles feeds this total too.

@@ -40,7 +40,7 @@ public abstract class IAP : Item
 	{
 		return buy(null, null, null);
 	}
-	public virtual bool buy(EventDelegate.Callback succeedEvent, EventDelegate.Callback failEvent, EventDelegate.Callback canceledEvent)
+	public virtual bool buy(EventDelegate.Callback succeedEvent, EventDelegate.Callback failEvent = null, EventDelegate.Callback canceledEvent = null)
 	{
 		Unibiller.onPurchaseCompleteEvent += onPurchaseComplete;
 		Unibiller.onPurchaseFailed += onPurchaseFailed;

@@ -88,7 +88,7 @@ public class Obstacle : BKObject {
 		if (_destructionSound != null) {
 			Singleton<SoundManager>.Instance.playSound(_destructionSound);		
 		}
-		if (destructionSoundId != FastSoundsManager.FastSounds.none) {
+		if (destructionSoundId != FastSoundsManager.FastSounds.None) {
 			Singleton<FastSoundsManager>.Instance.playFastSound(destructionSoundId);
 		}
 		if(_slowOnHit > 0)
@@ -131,7 +131,8 @@ public class Obstacle : BKObject {
 		None = 0,
 		AlwaisBreak = 1,
 		HeightBreak = 2,
-		Unbreakable = 3
+		Unbreakable = 3,
+		MustJump = 4
 	}
 	
 	public void countObstacleStat(bool obstacleDestroyed) {

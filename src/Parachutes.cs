@@ -3,6 +3,8 @@
 /// </summary>
 public enum Parachutes {
 	Leaf = 0,
+	// The default parachute comes free, so it never counts as bought.
+	None = Leaf,
 	CheetahsFur = 1,
 	DragonKongZ = 2,
 	MinistryOfDefense = 3,

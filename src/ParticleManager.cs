@@ -164,7 +164,7 @@ public class ParticleManager : Singleton<ParticleManager>
         addParticle(hitParticle, pos, player);
     }
 
-    public void addPalmBananaParticle(Vector3 pos, Transform palm)
+    public void addPalmBananaParticle(Vector3 pos, Transform palm = null)
     {
         addParticle(palmBananaParticle, pos, palm);
     }

@@ -54,7 +54,9 @@ public class PowerupManager : Singleton<PowerupManager>
             _golderHeartsNeeded = 1;
     }
 
-    private void onStartPlaying(bool fullReset = true)
+    private void onStartPlaying() { onStartPlaying(true); }
+
+    private void onStartPlaying(bool fullReset)
     {
         // Start power-ups, including consumables, apply only on a full reset.
         if (fullReset)
@@ -78,7 +80,7 @@ public class PowerupManager : Singleton<PowerupManager>
 
     public int getGolderHeartsNeeded()
     {
-        return 0;
+        return _golderHeartsNeeded;
     }
 
     public void checkStartPowerUps()

@@ -140,20 +140,20 @@ public class SceneManager : Singleton<SceneManager>
 
 	void OnEnable()
 	{
-		GameLogic.onGameUpdate = (GameLogic.simpleDelegate)Delegate.Combine(GameLogic.onGameUpdate, new GameLogic.simpleDelegate(updateScenes));
-		GameLogic.onLateGameReset = (GameLogic.boolDelegate)Delegate.Combine (GameLogic.onLateGameReset,new GameLogic.boolDelegate(resetScenes));
-		GameLogic.onStartSwitchArea = (GameLogic.switchDelegate)Delegate.Combine (GameLogic.onStartSwitchArea,new GameLogic.switchDelegate(onStartSwitchArea));
-		GameLogic.onSwitchArea = (GameLogic.switchDelegate)Delegate.Combine (GameLogic.onSwitchArea,new GameLogic.switchDelegate(onSwitchArea));
+		GameLogic.onGameUpdate += updateScenes;
+		GameLogic.onLateGameReset += resetScenes;
+		GameLogic.onStartSwitchArea += onStartSwitchArea;
+		GameLogic.onSwitchArea += onSwitchArea;
 		
 		_updateEnabled = true;
 	}
 
 	void OnDisable()
 	{
-		GameLogic.onGameUpdate = (GameLogic.simpleDelegate)Delegate.Remove(GameLogic.onGameUpdate, new GameLogic.simpleDelegate(updateScenes));
-		GameLogic.onLateGameReset = (GameLogic.boolDelegate)Delegate.Remove (GameLogic.onLateGameReset,new GameLogic.boolDelegate(resetScenes));
-		GameLogic.onStartSwitchArea = (GameLogic.switchDelegate)Delegate.Remove (GameLogic.onStartSwitchArea,new GameLogic.switchDelegate(onStartSwitchArea));
-		GameLogic.onSwitchArea = (GameLogic.switchDelegate)Delegate.Remove (GameLogic.onSwitchArea,new GameLogic.switchDelegate(onSwitchArea));
+		GameLogic.onGameUpdate -= updateScenes;
+		GameLogic.onLateGameReset -= resetScenes;
+		GameLogic.onStartSwitchArea -= onStartSwitchArea;
+		GameLogic.onSwitchArea -= onSwitchArea;
 		
 		_updateEnabled = false;
 	}
@@ -499,7 +499,7 @@ public class SceneManager : Singleton<SceneManager>
 					posX = Mathf.Max(posX, Singleton<BKCamera>.Instance.cameraRight + 0.4f);
 
                     Vector3 pos = new Vector3(posX, Singleton<GameLogic>.Instance.currentYoffset + Singleton<GameLogic>.Instance.activeArea.getAnimalHeight(), 0.0f);
-                    GameObject obj = PoolManager.Instance.spawnObject(Singleton<GameLogic>.Instance.activeArea.animal, pos);
+                    BKObject obj = PoolManager.Instance.spawnObject(Singleton<GameLogic>.Instance.activeArea.animal, pos);
 
 					animalAppears = true;
 				}
@@ -680,7 +680,7 @@ public class SceneManager : Singleton<SceneManager>
 	{
         if (_updateEnabled)
         {
-            GameLogic.onGameUpdate = (GameLogic.simpleDelegate)Delegate.Remove(GameLogic.onGameUpdate, new GameLogic.simpleDelegate(updateScenes));
+            GameLogic.onGameUpdate -= updateScenes;
 
             _updateEnabled = false;
         }
@@ -690,7 +690,7 @@ public class SceneManager : Singleton<SceneManager>
     {
         if (!_updateEnabled)
         {
-            GameLogic.onGameUpdate = (GameLogic.simpleDelegate)Delegate.Combine(GameLogic.onGameUpdate, new GameLogic.simpleDelegate(updateScenes));
+            GameLogic.onGameUpdate += updateScenes;
 
             _updateEnabled = true;
         }

@@ -9,6 +9,9 @@ public enum eArea
 	TREE_TOP = 1,
 	UNDERWATER = 2,
 	BEACH = 3,
+	// The main area, the jungle of the lost city.
+	AREA_MAIN = JUNGLE,
+	LOST_CITY = JUNGLE,
 
 	NUMBER_OF_FLOORS = 5
 }

@@ -1,0 +1,5 @@
+/// <summary>
+/// Marks shop entries bought by levels.
+/// </summary>
+public interface Levelable {
+}

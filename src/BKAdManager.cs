@@ -52,7 +52,7 @@ public class BKAdManager : Singleton<BKAdManager>
         HeyzapAds.start("YOUR_HEYZAP_PUBLISHER_ID", HeyzapAds.FLAG_DISABLE_AUTOMATIC_FETCHING);
 
         int times = PlayerPrefs.GetInt(ProfileData.timesPlayed.ToString());
-        if(PlayerPrefs.GetInt(ProfileData.removeAds.ToString()) == 0)
+        if(PlayerPrefs.GetInt(ProfileData.removeAdsItem.ToString()) == 0)
             _canShowAd = true;
         else
             _canShowAd = false;
@@ -165,7 +165,7 @@ public class BKAdManager : Singleton<BKAdManager>
 	}
 
     private static void waitForAd(){
-        if (adFetched)
+        if (adFetched && canShowAd)
         {
             HZInterstitialAd.show("default");
             GameLogic.onGameFixedUpdate -= waitForAd;
@@ -220,7 +220,7 @@ public class BKAdManager : Singleton<BKAdManager>
 	/// </summary>
 	public static void showGameOverAd(){
         // Checks ads removal again, since it may have been bought after init.
-        if (PlayerPrefs.GetInt(ProfileData.removeAds.ToString()) != 0)
+        if (PlayerPrefs.GetInt(ProfileData.removeAdsItem.ToString()) != 0)
         {
             return;
         }

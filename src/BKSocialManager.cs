@@ -50,8 +50,9 @@ public class BKSocialManager : Singleton<BKSocialManager>
     {
         // The Android back end is chosen on every game start, replacing any previous instance
         // without calling its onDisable.
-        this.activeSocialManager = new BKAndroidSocialManager();
+        this.activeSocialManager = new BKDefaultSocialManager();
         this.activeSocialManager.init();
+        BKAchievement.initAchievements();
 
         this.cameraInstance = BKCamera.Instance;
         this.mainCharacterInstance = GameLogic.Instance.mainChar;

@@ -50,6 +50,7 @@ public static class Program
 				return true;
 			case "tap":
 				touch(TOUCH, 1);
+				Input.SetMouse(false, TOUCH);
 				Engine.RunFrames(1);
 				return true;
 			case "hold":
@@ -252,7 +253,9 @@ class GameScene
 		sound.soundContainer = Scenes.child("soundContainer", sound.gameObject).transform;
 		manager<BKAdManager>();
 		manager<LocalizationManager>().assets = new[] { language() };
-		manager<Rebirth>();
+		Rebirth rebirth = manager<Rebirth>();
+		rebirth.reviveMonkey = make<Animator>("reviveMonkey", rebirth.gameObject, false).gameObject;
+		rebirth.glow = make<Animator>("glow", rebirth.gameObject, false).gameObject;
 		manager<LockScreen>().screen = Scenes.child("screen", shared[typeof(LockScreen)].gameObject, false);
 
 		buildPools();
@@ -264,7 +267,9 @@ class GameScene
 		scenes.startBarrel2 = bkObject<BKObject>(BKId.NOT_ASSIGNED, "startBarrel2").gameObject;
 		scenes.startBarrel1.transform.parent = scenes.transform;
 		scenes.startBarrel2.transform.parent = scenes.transform;
-		manager<ObjectManager>().rocketFall = make<RocketFall>("rocketFall", shared[typeof(ObjectManager)].gameObject);
+		ObjectManager objects = manager<ObjectManager>();
+		objects.rocketFall = make<RocketFall>("rocketFall", objects.gameObject);
+		objects.glow = make<Animator>("glow", objects.gameObject, false).gameObject;
 		buildWave();
 		buildInterface();
 		manager<Tutorial>();
@@ -397,12 +402,16 @@ class GameScene
 		scene.minX = 0;
 		scene.maxX = 10;
 		scene.platforms.Add(piece(BKId.GROUND_PLATFORM, 2.5f, 0));
-		scene.platforms.Add(piece(BKId.GROUND_PLATFORM, 7.5f, 0));
 		for (int i = 0; i < 3; i++)
 			scene.pieces.Add(piece(BKId.BANANA, 2 + i, 1.2f));
+		// An entrance stands at the edge of its ground: past it the gorilla falls into the area below.
 		if (entrance != BKScene.eEntrance.NONE)
-			scene.pieces.Add(piece(entrance == BKScene.eEntrance.CAVE ? BKId.CAVE : BKId.PIPE, 8, 0));
-		else if (obstacle)
+		{
+			scene.pieces.Add(piece(entrance == BKScene.eEntrance.CAVE ? BKId.CAVE : BKId.PIPE, 4.6f, 0));
+			return scene;
+		}
+		scene.platforms.Add(piece(BKId.GROUND_PLATFORM, 7.5f, 0));
+		if (obstacle)
 			scene.pieces.Add(piece(BKId.ROCK, 8, 0));
 		return scene;
 	}

@@ -60,6 +60,10 @@ public class CanopyManager : Singleton<CanopyManager> {
 		_extraRopeStart = new Vector2();
 		GameLogic.onSwitchArea += onSwitchArea;
 	}
+
+	void OnEnable() { GameLogic.onGameUpdate += updateCanopy; }
+
+	void OnDisable() { GameLogic.onGameUpdate -= updateCanopy; }
 	#endregion
 	
 	public void reset() {

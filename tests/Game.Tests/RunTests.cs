@@ -1,0 +1,142 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// <summary>A run: the controls, the camera and spawning, the wave, and how a run ends.</summary>
+public class RunTests
+{
+	[Fact]
+	public void ARunMovesCollectsBananasAndCountsMeters()
+	{
+		Play.Start();
+		Play.Run();
+		Play.Do("wait 1");
+
+		Assert.True(Play.Gorilla.transform.position.x > 4);
+		Assert.True(GameStats.getMeters() > 10);
+		Assert.True(GameStats.getBananas() > 0);
+		Assert.Contains("_meterLabel: " + GameStats.getMeters() + "m", Play.Do("show"));
+		Assert.Contains("_bananaLabel: " + GameStats.getBananas(), Play.Do("show"));
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void ATapJumpsAndAHoldGlides()
+	{
+		Play.Start();
+		Play.Run();
+		Play.Do("tap", "wait 0.1");
+		Assert.Equal(MoveController.PlayerStates.Jump, Play.Move.getMoveState());
+		Assert.True(Play.Move.getVelocity().y > 0);
+		Assert.Equal(1, GameStats.getValue(Stats.JUMPS_PLAYER));
+		Assert.False(Play.Move.isGliding());
+
+		Play.Do("wait 1", "hold", "wait 0.4");
+		Assert.True(Play.Move.isGliding());
+		Assert.Equal(0.36f * 0 - 2.4f, Play.Move.getVelocity().y, 3);
+		Play.Do("release");
+		Assert.False(Play.Move.isGliding());
+	}
+
+	[Fact]
+	public void ASwipeDownFastFallsOnlyHighEnough()
+	{
+		Play.Start();
+		Play.Run();
+		Play.Do("swipe down");
+		Assert.Equal(MoveController.PlayerStates.Run, Play.Move.getMoveState());
+
+		Play.Do("tap", "wait 0.2", "swipe down");
+		Assert.Equal(MoveController.PlayerStates.FastFall, Play.Move.getMoveState());
+		Assert.True(Play.Move.getVelocity().y < -10);
+	}
+
+	[Fact]
+	public void ASwipeRightDashesOnlyWithAFullBar()
+	{
+		Play.Start();
+		Play.Run();
+		Play.Do("swipe right");
+		Assert.NotEqual(MoveController.PlayerStates.Tackle, Play.Move.getMoveState());
+
+		Singleton<GuiFunctionality>.Instance.setPowerDashFull();
+		Play.Do("swipe right", "wait 0.4");
+		Assert.Equal(MoveController.PlayerStates.Tackle, Play.Move.getMoveState());
+		Assert.True(Play.Move.isInvincible());
+		Assert.True(Play.Move.getVelocity().x > 3 * 4.2f * 0.9f);
+		Assert.Equal(1, GameStats.getValue(Stats.USED_POWER_DASHES));
+		Assert.True(Play.Until(() => Play.Move.getMoveState() != MoveController.PlayerStates.Tackle, 1));
+		Assert.True(Singleton<GuiFunctionality>.Instance._tackleProgressBar.value < 0.5f);
+	}
+
+	[Fact]
+	public void PiecesSpawnAtTheCameraEdgeAndGoBehindIt()
+	{
+		Play.Start();
+		Play.Run();
+		for (int i = 0; i < 8 && Play.Gorilla.isAlive(); i++)
+		{
+			Play.Do("wait 0.25");
+			BKCamera camera = Singleton<BKCamera>.Instance;
+			Assert.Equal(Constants.SCREEN_WIDTH, camera.cameraWidth, 3);
+			Assert.InRange(Play.Gorilla.transform.position.x, camera.cameraLeft, camera.cameraCenterX);
+			foreach (Banana b in GameObject.Find("Pool").GetComponentsInChildren<Banana>(false))
+				Assert.InRange(b.transform.position.x, camera.cameraLeft - 1.5f, camera.cameraRight + 0.5f);
+		}
+	}
+
+	[Fact]
+	public void TheWaveCatchesAGorillaThatStopsAndEndsTheRun()
+	{
+		Play.Start();
+		Play.Run();
+		Assert.False(Singleton<BananaWave>.Instance.isOnScreen());
+		Play.Move.stopPlayerMovement();
+		Play.Do("wait 3");
+		Assert.Equal(MainCharacter.DeathType.BananaBall, Play.Gorilla.deathType);
+		Play.Move.startPlayerMovement();
+		Assert.True(Play.Until(() => Play.Logic.IsOnGameOver(), 3));
+		Play.Do("wait 10");
+		Assert.Contains(Scenes.Labels(), l => l.StartsWith("_titleGameOverDistance"));
+		Assert.Equal(1, ProfileManager.getData(ProfileData.deathsByBananaBallTotal));
+	}
+
+	[Fact]
+	public void ACrashOffersARevivePricedInDoublingGoldenHearts()
+	{
+		Play.Start();
+		PowerupManager powerups = Singleton<PowerupManager>.Instance;
+		Play.Run();
+		Assert.True(Play.Until(() => Play.Logic.IsOnGameOver() && Play.Label("_reviveCost") != null, 10));
+		Assert.Equal("1", Play.Label("_reviveCost"));
+
+		Play.Do("click RebirthButton");
+		Assert.True(Play.Until(() => Play.Logic.isGameRunning(), 8));
+		Assert.Equal(Constants.START_HEARTS - 1, Play.Shop.currentHearts());
+		Assert.Equal(2, powerups.getGolderHeartsNeeded());
+
+		Assert.True(Play.Until(() => Play.Logic.IsOnGameOver() && Play.Label("_reviveCost") != null, 10));
+		Assert.Equal("2", Play.Label("_reviveCost"));
+		Play.Do("click RebirthButton");
+		Assert.True(Play.Until(() => Play.Logic.isGameRunning(), 8));
+		Assert.Equal(Constants.START_HEARTS - 3, Play.Shop.currentHearts());
+	}
+
+	[Fact]
+	public void TheScoreScreenShowsTheBananasCollected()
+	{
+		Play.Start();
+		Play.Run();
+		Assert.True(Play.Until(() => Play.Logic.IsOnGameOver(), 10));
+		int bananas = GameStats.getBananas();
+		Assert.True(bananas > 0);
+		Assert.Equal(bananas.ToString(), Singleton<GuiFunctionality>.Instance._bananaLabel.text);
+		Assert.True(Play.Until(() => Play.Label("_bananasValue") != null, 20));
+
+		Assert.Equal(bananas.ToString(), Play.Label("_bananasValue"));
+		Assert.Equal(bananas, Play.Shop.currentBananas());
+		Play.Do("click HomeButton", "wait 6");
+		Assert.True(Play.Logic.isOnMainMenu());
+		Assert.NotNull(Scenes.Find("PlayButton", 1));
+	}
+}

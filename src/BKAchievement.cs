@@ -18,8 +18,16 @@ public abstract class BKAchievement
 	{
 		this.serviceID = Constants.getRealServiceID(outerID);
 		this.referenceValue = referenceValue;
-		this.data = Singleton<BKSocialManager>.Instance.getAchievementData(serviceID);
-		this.currentValue = (int)(data.getProgress() * referenceValue / 100);
+		takeData();
+	}
+
+	/// <summary>
+	/// Progress starts from what the social back end holds.
+	/// </summary>
+	private void takeData()
+	{
+		data = Singleton<BKSocialManager>.Instance.getAchievementData(serviceID);
+		currentValue = (int)(data.getProgress() * referenceValue / 100);
 	}
 
 	public abstract void registerEvents();
@@ -71,7 +79,7 @@ public abstract class BKAchievement
 		if (_achievementList.Count > 0)
 		{
 			for (int i = 0; i < _achievementList.Count; i++)
-				_achievementList[i].data = Singleton<BKSocialManager>.Instance.getAchievementData(_achievementList[i].serviceID);
+				_achievementList[i].takeData();
 			return;
 		}
 

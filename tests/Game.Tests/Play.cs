@@ -22,7 +22,6 @@ static class Play
 		Environment.SetEnvironmentVariable("BK_PLAYERPREFS", Path.Combine(folder, "prefs.txt"));
 		Environment.SetEnvironmentVariable("BK_SNAPSHOTS", Path.Combine(folder, "snapshots"));
 		File.Delete(PlayerPrefs.path);
-		if (Directory.Exists(Path.Combine(folder, "snapshots"))) Directory.Delete(Path.Combine(folder, "snapshots"), true);
 		PlayerPrefs.Reload();
 		if (values != null)
 		{

@@ -135,13 +135,25 @@ public static class Scenes
 
 	static IEnumerable<Transform> rootsOf()
 	{
-		foreach (GameLogic g in new[] { (GameLogic)UnityEngine.Object.FindObjectOfType(typeof(GameLogic)) })
-			if (g != null) yield return g.transform.parent;
+		GameLogic logic = (GameLogic)UnityEngine.Object.FindObjectOfType(typeof(GameLogic));
+		if (logic != null) yield return logic.transform.parent;
 	}
+
+	/// <summary>
+	/// Panels that animations slide in and out, and the animator parameter that has them in: one
+	/// that is out is not on the screen.
+	/// </summary>
+	static readonly Dictionary<string, string> SHOWN_BY = new Dictionary<string, string>
+	{
+		{ "GuiPanel", "menuOpen" }, { "MainMenu", "menuVisible" }, { "Stash", "visible" }, { "BackButtonHolder", "visible" }, { "RebirthPopup", "In-Out" },
+	};
 
 	static void walk(Transform t, List<GameObject> list)
 	{
 		if (!t.gameObject.activeSelf) return;
+		string parameter;
+		Animator animator = t.GetComponent<Animator>();
+		if (animator != null && SHOWN_BY.TryGetValue(t.gameObject.name, out parameter) && !animator.GetBool(Animator.StringToHash(parameter))) return;
 		list.Add(t.gameObject);
 		foreach (Transform c in t) walk(c, list);
 	}
@@ -211,11 +223,24 @@ class GameScene
 		return go.AddComponent<T>();
 	}
 
-	/// <summary>A button the game tells apart by its object's name.</summary>
+	/// <summary>What the buttons say.</summary>
+	static readonly Dictionary<string, string> CAPTIONS = new Dictionary<string, string>
+	{
+		{ "PlayButton", "Play" }, { "Shop", "Shop" }, { "MissionsButton", "Missions" }, { "StatsButton", "Stats" }, { "OptionsButton", "Options" },
+		{ "GameCenterButton", "Leaderboards" }, { "Resume", "Resume" }, { "Restart", "Restart" }, { "MainMenu", "Main menu" },
+		{ "RebirthButton", "Revive" }, { "PlayAgainButton", "Play again" }, { "HomeButton", "Home" }, { "ShopButton", "Shop" },
+		{ "MissionButton", "Missions" }, { "BackButton", "Back" }, { "PowerShopButton", "Power-ups" }, { "UtilitiesShopButton", "Utilities" },
+		{ "HatsShopButton", "Hats" }, { "ParachutesShopButton", "Parachutes" }, { "SuperPowerShopButton", "Mega boosts" },
+		{ "AchievementsShopButton", "Achievements" }, { "MoreBananas", "+" }, { "MoreHearts", "+" },
+	};
+
+	/// <summary>A button the game tells apart by its object's name, with its caption.</summary>
 	static GameObject button(string name, GameObject parent)
 	{
 		GameObject go = Scenes.child(name, parent);
 		go.AddComponent<GuiOnClick>();
+		string caption;
+		if (CAPTIONS.TryGetValue(name, out caption)) go.AddComponent<UILabel>().text = caption;
 		return go;
 	}
 

@@ -74,8 +74,8 @@ public class InterfaceTests
 		Play.Do("back");
 		Assert.True(Play.Logic.isPaused());
 		Assert.Contains("_titleLargeText: " + Localization.Get("ctCurrentmissionPause"), Play.Do("show"));
-		Play.Do("click Resume", "wait 6");
-		Assert.False(Play.Logic.isPaused());
+		Play.Do("click Resume");
+		Assert.True(Play.Until(() => !Play.Logic.isPaused(), 7));
 		Assert.True(Play.Logic.isGameRunning());
 	}
 }

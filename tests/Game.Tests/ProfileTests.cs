@@ -25,7 +25,7 @@ public class ProfileTests
 
 		Assert.Equal(best, ProfileManager.getData(ProfileData.bestDistance));
 		Assert.Equal(bananas, ProfileManager.getData(ProfileData.bananaCurrent));
-		Assert.Equal(bananas.ToString(), Play.Label("BananaCounter"));
+		Assert.Equal(bananas.ToString(), Play.Shop._stash.BananaCounter.text);
 	}
 
 	[Fact]

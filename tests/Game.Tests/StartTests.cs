@@ -14,7 +14,7 @@ public class StartTests
 		Assert.Null(Object.FindObjectOfType(typeof(Loading)));
 		Assert.True(Play.Logic.isOnMainMenu());
 		Assert.NotNull(Scenes.Find("PlayButton", 1));
-		Assert.Contains("HeartCounter: " + Constants.START_HEARTS, Play.Do("show"));
+		Assert.Contains("PlayButton: Play", Play.Do("show"));
 		Play.NoErrors();
 	}
 

@@ -193,6 +193,7 @@ class GameScene
 	readonly List<GameObject> prefabs = new List<GameObject>();
 	readonly Dictionary<BKId, GameObject> prefabById = new Dictionary<BKId, GameObject>();
 	PoolManager pool;
+	GameObject hud;
 
 	/// <summary>Arrays the code indexes, by class and field, with the length it indexes.</summary>
 	static readonly Dictionary<string, int> LENGTHS = new Dictionary<string, int>
@@ -297,7 +298,7 @@ class GameScene
 		objects.glow = make<Animator>("glow", objects.gameObject, false).gameObject;
 		buildWave();
 		buildInterface();
-		manager<Tutorial>();
+		tutorial(manager<Tutorial>());
 
 		fillScene();
 	}
@@ -718,7 +719,28 @@ class GameScene
 		gui._bananaThrower.bananaPool = flying(thrower, "banana", 10);
 		gui._bananaThrower.heartPool = flying(thrower, "heart", 10);
 
-		under(hud, "Tutorial", "guiJump1", "guiJump2", "guiSwipeDown", "guiHold", "guiSwipeRight", "guiPowerDash", "guiGoodLuck", "guiCollect", "guiJumpTick", "guiGlideTick");
+		this.hud = hud;
+		under(hud, "Tutorial", "guiJumpTick", "guiGlideTick");
+	}
+
+	/// <summary>The tutorial's prompts, hidden until their step; their pictures say this.</summary>
+	void tutorial(Tutorial t)
+	{
+		t.guiJump1 = prompt("guiJump1", "Tap to jump");
+		t.guiJump2 = prompt("guiJump2", "Tap to jump onto the platform");
+		t.guiSwipeDown = prompt("guiSwipeDown", "Swipe down to drop fast");
+		t.guiHold = prompt("guiHold", "Hold to glide");
+		t.guiSwipeRight = prompt("guiSwipeRight", "Swipe right to dash");
+		t.guiPowerDash = prompt("guiPowerDash", "Swipe right to dash through the rock");
+		t.guiGoodLuck = prompt("guiGoodLuck", "Good luck!");
+		t.guiCollect = prompt("guiCollect", "Collect bananas to fill the power bar");
+	}
+
+	GameObject prompt(string name, string text)
+	{
+		UILabel label = make<UILabel>(name, hud, false);
+		label.text = text;
+		return label.gameObject;
 	}
 
 	/// <summary>A window of the side panel, hidden until the game shows it, with its buttons.</summary>

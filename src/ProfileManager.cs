@@ -226,18 +226,22 @@ public static class ProfileManager
 	{
 		ensureLoaded();
 		_profileData[key] = value;
-		raise(key, value);
+		changed(key, value);
 	}
 
 	public static void addData(ProfileData key, int value)
 	{
 		ensureLoaded();
 		_profileData[key] += value;
-		raise(key, value);
+		changed(key, value);
 	}
 
-	private static void raise(ProfileData key, int increaseOrSetValue)
+	/// <summary>
+	/// A change goes to PlayerPrefs at once, so what is there when the application quits is kept.
+	/// </summary>
+	private static void changed(ProfileData key, int increaseOrSetValue)
 	{
+		PlayerPrefs.SetInt(key.ToString(), _profileData[key]);
 		ProfileEvent evt;
 		if (_events.TryGetValue(key, out evt) && evt != null)
 		{
@@ -248,7 +252,7 @@ public static class ProfileManager
 	/// <summary>
 	/// Writes the profile and the mission statuses into PlayerPrefs. Purchases save immediately, so
 	/// real money is on disk at once; other saves reach the disk with the next immediate save, or
-	/// when the application quits.
+	/// when the application quits, as everything in PlayerPrefs does.
 	/// </summary>
 	public static void saveData(bool immediately = false)
 	{

@@ -921,25 +921,16 @@ class GameScene
 	/// <summary>Fills every component of the scene, and of the prefabs, as a scene file would.</summary>
 	void fillScene()
 	{
-		Queue<Component> queue = new Queue<Component>();
-		foreach (GameObject go in all(world)) foreach (Component c in go.GetComponentsInChildren<Component>(true)) queue.Enqueue(c);
-		while (queue.Count > 0) fill(queue.Dequeue(), queue);
+		fillAll(world);
 		foreach (GameObject prefab in prefabs)
-		{
-			GameObject p = prefab;
-			Engine.Asset(() =>
-			{
-				Queue<Component> q = new Queue<Component>();
-				foreach (Component c in p.GetComponentsInChildren<Component>(true)) q.Enqueue(c);
-				while (q.Count > 0) fill(q.Dequeue(), q);
-				return p;
-			});
-		}
+			Engine.Asset(() => fillAll(prefab));
 	}
 
-	static IEnumerable<GameObject> all(GameObject root)
+	GameObject fillAll(GameObject root)
 	{
-		yield return root;
+		Queue<Component> queue = new Queue<Component>(root.GetComponentsInChildren<Component>(true));
+		while (queue.Count > 0) fill(queue.Dequeue(), queue);
+		return root;
 	}
 
 	void fill(object target, Queue<Component> queue, Component owner = null)

@@ -199,7 +199,7 @@ class GameScene
 	static readonly Dictionary<string, int> LENGTHS = new Dictionary<string, int>
 	{
 		{ "BKAdManager.promos", 7 }, { "Tutorial.guiJumpTick", 3 }, { "Tutorial.guiGlideTick", 3 },
-		{ "GuiFunctionality._arrayAnimator", 3 }, { "SpriteAnimator.animations", 3 }, { "Animation.frames", 1 },
+		{ "SpriteAnimator.animations", 3 }, { "Animation.frames", 1 },
 		{ "Blowfish.spriteAnimator", 3 }, { "CanopyRope.ropeSegments", 1 }, { "CanopyRope.ropeWidth", 1 },
 	};
 
@@ -328,6 +328,14 @@ class GameScene
 		trigger.AddComponent<MainCharacterTrigger>();
 		shared[typeof(MainCharacter)] = character;
 		logic.mainChar = character;
+		character._cheetaCharacter = Scenes.child("_cheetaCharacter", go);
+		character._cheetaCharacterAnimator = character._cheetaCharacter.AddComponent<Animator>();
+		RuntimeAnimatorController cheetah = controller(character._cheetaCharacterAnimator, AnimatorUpdateMode.Normal);
+		cheetah.AddState("StartCheeta", 0.5f, "IdleCheeta");
+		cheetah.AddState("IdleCheeta", 1);
+		cheetah.AddState("EndCheeta", 0.4f);
+		cheetah.AddTransition("StartCheetaTrigger", true, "StartCheeta");
+		cheetah.AddTransition("EndCheetaTrigger", true, "EndCheeta");
 
 		GameObject intro = Scenes.child("IntroMainCharacter", world);
 		intro.AddComponent<Animator>();
@@ -614,6 +622,10 @@ class GameScene
 		// The main menu and its toggle.
 		GameObject menu = Scenes.child("MainMenu", ui);
 		gui._mainMenuAnimator = menu.AddComponent<Animator>();
+		RuntimeAnimatorController menuClips = controller(gui._mainMenuAnimator);
+		menuClips.AddState("MainMenuOut", 0.3f, "MainMenuIdle");
+		menuClips.AddState("MainMenuIdle", 1);
+		menuClips.AddTransition("menuVisible", false, "MainMenuOut");
 		foreach (string name in new[] { "googleSignIcon", "PlayButton", "Shop", "GameCenterButton", "MissionsButton", "StatsButton", "OptionsButton", "FacebookButton", "TwitterButton" })
 			button(name, menu);
 		GameObject toggle = Scenes.child("MenuButton", menu);
@@ -639,6 +651,9 @@ class GameScene
 		// The revive offer and the golden hearts shop it leads to.
 		GameObject revive = Scenes.child("RebirthPopup", ui, false);
 		gui._rebirthAnimator = revive.AddComponent<Animator>();
+		RuntimeAnimatorController reviveClips = controller(gui._rebirthAnimator);
+		reviveClips.AddState("RevivirIdle", 1);
+		reviveClips.AddTransition("In-Out", false, "RevivirIdle");
 		button("RebirthButton", revive);
 		button("freeheartButton", revive);
 		under(revive, "GuiFunctionality", "_reviveCost", "_currentHearts", "_rebirthTime");
@@ -662,6 +677,14 @@ class GameScene
 		GameObject panel = Scenes.child("GuiPanel", ui);
 		gui._guiPanel = panel;
 		gui._shopAnimator = panel.AddComponent<Animator>();
+		RuntimeAnimatorController panelClips = controller(gui._shopAnimator);
+		panelClips.AddState("ShopIntro", 0.5f);
+		panelClips.AddState("ShopOutro", 0.3f, "ShopIdle");
+		panelClips.AddState("ShopIdle", 1);
+		panelClips.AddTransition("menuOpen", true, "ShopIntro");
+		panelClips.AddTransition("ForceBackToPause", true, "ShopIntro");
+		foreach (string close in new[] { "ClosePause", "OpenClose" }) panelClips.AddTransition(close, true, "ShopOutro");
+		panelClips.AddTransition("menuOpen", false, "ShopOutro");
 		gui._shopMain = window("ShopMain", panel, "AchievementsShopButton", "ParachutesShopButton", "UtilitiesShopButton", "PowerShopButton", "HatsShopButton", "SuperPowerShopButton");
 		under(gui._shopMain, "GuiFunctionality", "_hatCounter", "_parachuteCounter", "_utilityCounter", "_powerUpCounter", "_superPowerCounter",
 			"hatRedIndicator", "parachuteRedIndicator", "powerUpRedIndicator", "utilityRedIndicator", "superPowerRedIndicator", "shopTopBarPosition");
@@ -681,7 +704,21 @@ class GameScene
 		under(gui._pauseScreen, "GuiFunctionality", "_pauseMissionComplete", "_pauseBestDistance");
 		gui._missions = window("Missions", panel);
 		missionRows(gui._missions, "_mission", gui);
-		under(gui._missions, "GuiFunctionality", "_missionCompletedText", "_barAnimator1", "_barAnimator2", "_barAnimator3", "_arrayAnimator");
+		under(gui._missions, "GuiFunctionality", "_missionCompletedText", "_barAnimator1", "_barAnimator2", "_barAnimator3");
+		gui._arrayAnimator = new Animator[3];
+		for (int i = 0; i < 3; i++)
+		{
+			gui._arrayAnimator[i] = make<Animator>("_arrayAnimator" + i, gui._missions);
+			gui._arrayAnimator[i].gameObject.AddComponent<SetNewMissionInfo>()._index = i;
+			make<ThrowObject>("reward", gui._arrayAnimator[i].gameObject, false).index = i;
+			RuntimeAnimatorController won = controller(gui._arrayAnimator[i]);
+			RuntimeAnimatorController.State paying = won.AddState("MissionComplete", 2, "MissionIdle");
+			paying.child = "reward";
+			paying.eventName = "setNewMissionInfo";
+			paying.eventTime = 1.5f;
+			won.AddState("MissionIdle", 1);
+			won.AddTransition("start", true, "MissionComplete");
+		}
 		gui._scoreScreen = window("ScoreScreen", panel, "PlayAgainButton", "MissionButton", "ScoreGameCenterButton", "ScoreTwitterButton", "HomeButton", "PromoBuy", "ShopButton");
 		gui._shareButton = namedButton<UIButton>("ShareButton", gui._scoreScreen);
 		under(gui._scoreScreen, "GuiFunctionality", "_bananasValue", "_distanceValue", "_scoreBananaLabel", "_scoreDistanceLabel", "_scoreShopCounter",
@@ -712,6 +749,12 @@ class GameScene
 		GameObject popups = Scenes.child("MissionPopup", ui, false);
 		gui._popupMissions = popups.AddComponent<UIWidget>();
 		gui._popupMissionsAnimator = popups.AddComponent<Animator>();
+		popups.AddComponent<DisableMissionPopup>();
+		RuntimeAnimatorController popupClip = controller(gui._popupMissionsAnimator);
+		RuntimeAnimatorController.State shown = popupClip.AddState("MissionPopup", 3);
+		shown.eventName = "disableMissionPopup";
+		shown.eventTime = 3;
+		popupClip.entryState = "MissionPopup";
 		under(popups, "GuiFunctionality", "_popupMissionIcon", "_popupMissionText");
 
 		GameObject thrower = Scenes.child("BananaThrower", ui);
@@ -721,6 +764,13 @@ class GameScene
 
 		this.hud = hud;
 		under(hud, "Tutorial", "guiJumpTick", "guiGlideTick");
+	}
+
+	/// <summary>The controller the scene file gives this animator; the interface's play on unscaled time.</summary>
+	static RuntimeAnimatorController controller(Animator animator, AnimatorUpdateMode mode = AnimatorUpdateMode.UnscaledTime)
+	{
+		animator.updateMode = mode;
+		return animator.runtimeAnimatorController = new RuntimeAnimatorController();
 	}
 
 	/// <summary>The tutorial's prompts, hidden until their step; their pictures say this.</summary>

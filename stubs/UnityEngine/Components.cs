@@ -64,14 +64,53 @@ namespace UnityEngine
 		public int tagHash { get { return 0; } }
 	}
 
-	/// <summary>Keeps parameters and a current state set by Play; no clips run, a state lasts one second.</summary>
+	public enum AnimatorUpdateMode { Normal, UnscaledTime }
+
+	/// <summary>
+	/// The part of an animator controller that the stand-in plays: states, each a clip of a set length
+	/// that may lead to a next state, switch a child object on while it plays and, at a set time, call
+	/// a method by name on the animator's object (an animation event). A state is entered when a
+	/// trigger is set or a bool turns to a value; the entry state starts when the animator does.
+	/// </summary>
+	public class RuntimeAnimatorController : Object
+	{
+		public class State
+		{
+			public float length = 1, eventTime;
+			public string next, child, eventName;
+		}
+
+		public string entryState;
+		internal readonly Dictionary<string, State> states = new Dictionary<string, State>();
+		internal readonly Dictionary<(int, bool), string> transitions = new Dictionary<(int, bool), string>();
+
+		public State AddState(string name, float length, string next = null)
+		{
+			return states[name] = new State { length = length, next = next };
+		}
+
+		/// <summary>Into state when the trigger of that name is set (value true), or the bool turns to value.</summary>
+		public void AddTransition(string parameter, bool value, string state)
+		{
+			transitions[(Animator.StringToHash(parameter), value)] = state;
+		}
+	}
+
+	/// <summary>
+	/// Keeps parameters and a current state, set by Play or by its controller's transitions, and
+	/// plays the controller's clips frame by frame. A state with no clip lasts one second. Switched
+	/// off with its object, it comes back with its parameters and state at their defaults.
+	/// </summary>
 	public class Animator : Behaviour
 	{
 		static readonly Dictionary<int, string> names = new Dictionary<int, string>();
 		readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
 		string state;
-		float stateStart;
+		float elapsed;
+		bool eventDone;
 		public float speed = 1;
+		public AnimatorUpdateMode updateMode;
+		public RuntimeAnimatorController runtimeAnimatorController;
 
 		public static int StringToHash(string name)
 		{
@@ -84,18 +123,56 @@ namespace UnityEngine
 			}
 		}
 
-		public void SetBool(int id, bool value) { parameters[id] = value; }
+		public void SetBool(int id, bool value)
+		{
+			bool was = GetBool(id);
+			parameters[id] = value;
+			if (was != value) transition(id, value);
+		}
 		public bool GetBool(int id) { object v; return parameters.TryGetValue(id, out v) && (bool)v; }
 		public void SetInteger(int id, int value) { parameters[id] = value; }
-		public void SetTrigger(int id) { parameters[id] = true; }
+		public void SetTrigger(int id) { parameters[id] = !transition(id, true); }
 		public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
 		public void ResetTrigger(string name) { parameters[StringToHash(name)] = false; }
 
-		public void Play(string stateName, int layer, float normalizedTime)
+		/// <summary>Enters the state the controller leads to from this parameter and value; false when none.</summary>
+		bool transition(int id, bool value)
 		{
-			state = stateName;
-			stateStart = Time.time - normalizedTime;
+			string to;
+			if (runtimeAnimatorController == null || !runtimeAnimatorController.transitions.TryGetValue((id, value), out to)) return false;
+			enter(to, 0);
+			return true;
 		}
+
+		RuntimeAnimatorController.State current
+		{
+			get
+			{
+				RuntimeAnimatorController.State s = null;
+				if (state != null && runtimeAnimatorController != null) runtimeAnimatorController.states.TryGetValue(state, out s);
+				return s;
+			}
+		}
+
+		void enter(string name, float normalizedTime)
+		{
+			RuntimeAnimatorController.State s = current;
+			if (s != null && s.child != null) child(s.child).SetActive(false);
+			state = name;
+			eventDone = false;
+			s = current;
+			elapsed = normalizedTime * (s == null ? 1 : s.length);
+			if (s != null && s.child != null) child(s.child).SetActive(true);
+		}
+
+		GameObject child(string name)
+		{
+			foreach (Transform t in transform.children)
+				if (t.gameObject.name == name) return t.gameObject;
+			throw new KeyNotFoundException(name + " is not a child of " + gameObject.name);
+		}
+
+		public void Play(string stateName, int layer, float normalizedTime) { enter(stateName, normalizedTime); }
 
 		public void Play(int stateNameHash, int layer, float normalizedTime)
 		{
@@ -105,7 +182,31 @@ namespace UnityEngine
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
 		{
-			return new AnimatorStateInfo { state = state, time = (Time.time - stateStart) * speed };
+			RuntimeAnimatorController.State s = current;
+			return new AnimatorStateInfo { state = state, time = elapsed / (s == null ? 1 : s.length) };
+		}
+
+		/// <summary>One frame of the current clip: its event when its time comes, the next state when it ends.</summary>
+		internal void step()
+		{
+			if (state == null && runtimeAnimatorController != null && runtimeAnimatorController.entryState != null)
+				enter(runtimeAnimatorController.entryState, 0);
+			RuntimeAnimatorController.State s = current;
+			elapsed += (updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime) * speed;
+			if (s == null) return;
+			if (s.eventName != null && !eventDone && elapsed >= s.eventTime)
+			{
+				eventDone = true;
+				gameObject.SendMessage(s.eventName, null, SendMessageOptions.RequireReceiver);
+			}
+			if (s.next != null && elapsed >= s.length && current == s && isActiveAndEnabled) enter(s.next, 0);
+		}
+
+		/// <summary>Its object was switched off: back to the defaults.</summary>
+		internal void reset()
+		{
+			enter(null, 0);
+			parameters.Clear();
 		}
 	}
 

@@ -1,5 +1,5 @@
 // A plain, headless stand-in for the Unity engine: the frame loop, the life cycle, the 2D
-// trigger pass and scene loading. The host program drives it through the public Engine API.
+// trigger pass, the animators' clips and scene loading. The host program drives it through the public Engine API.
 using System;
 using System.Collections.Generic;
 
@@ -12,6 +12,7 @@ namespace UnityEngine
 		internal static readonly List<GameObject> roots = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		internal static readonly List<Collider2D> colliders = new List<Collider2D>();
+		internal static readonly List<Animator> animators = new List<Animator>();
 		internal static readonly List<Object> pendingDestroy = new List<Object>();
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static readonly List<MonoBehaviour> deferred = new List<MonoBehaviour>();
@@ -71,7 +72,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject go in roots.ToArray()) Object.DestroyImmediate(go);
-			roots.Clear(); behaviours.Clear(); colliders.Clear(); pendingDestroy.Clear(); deferred.Clear();
+			roots.Clear(); behaviours.Clear(); colliders.Clear(); animators.Clear(); pendingDestroy.Clear(); deferred.Clear();
 			touching.Clear(); errors.Clear();
 			loading = null; unloadAtFrameEnd = null; quitRequested = false; loadedScene = null;
 			Time.reset();
@@ -107,6 +108,7 @@ namespace UnityEngine
 				if (was == now) continue;
 				foreach (Component c in g.components.ToArray())
 				{
+					if (!now && c is Animator) ((Animator)c).reset();
 					MonoBehaviour mb = c as MonoBehaviour;
 					if (mb == null) continue;
 					if (now) activate(mb);
@@ -186,6 +188,7 @@ namespace UnityEngine
 			runStarts();
 			call("Update");
 			stepCoroutines();
+			stepAnimators();
 			call("LateUpdate");
 			foreach (Object o in pendingDestroy.ToArray()) Object.DestroyImmediate(o);
 			pendingDestroy.Clear();
@@ -204,6 +207,21 @@ namespace UnityEngine
 						mb.coroutines.Remove(co);
 						errors.Add(e);
 						Debug.LogError("Coroutine of " + mb + ": " + e);
+					}
+				}
+		}
+
+		static void stepAnimators()
+		{
+			animators.RemoveAll(a => a.destroyed);
+			foreach (Animator a in animators.ToArray())
+				if (a.isActiveAndEnabled)
+				{
+					try { a.step(); }
+					catch (Exception e)
+					{
+						errors.Add(e);
+						Debug.LogError("Animator of " + a.gameObject.name + ": " + e);
 					}
 				}
 		}

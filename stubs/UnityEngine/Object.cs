@@ -186,6 +186,7 @@ namespace UnityEngine
 			if (mb != null) Engine.behaviours.Add(mb);
 			Collider2D col = c as Collider2D;
 			if (col != null) Engine.colliders.Add(col);
+			if (c is Animator) Engine.animators.Add((Animator)c);
 		}
 
 		public T GetComponent<T>()

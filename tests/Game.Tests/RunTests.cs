@@ -139,4 +139,49 @@ public class RunTests
 		Assert.True(Play.Logic.isOnMainMenu());
 		Assert.NotNull(Scenes.Find("PlayButton", 1));
 	}
+
+	[Fact]
+	public void ACrashAfterAPauseAndResumeEndsOnTheScoreScreen()
+	{
+		Play.Start();
+		Play.Run();
+		Assert.False(Singleton<GuiManager>.Instance.isBeingAnimated());
+		Play.Do("click HudPauseButton", "wait 1", "click Resume", "wait 1");
+		Assert.False(Play.Logic.isPaused());
+		Assert.True(Play.Until(() => Play.Label("_titleGameOverDistance") != null, 20));
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void AMissionWonInARunIsPaidAfterItAndItsSlotRefilled()
+	{
+		Play.Start();
+		Play.Run();
+		List<Mission> missions = MissionManager.getCurrentMissions(false);
+		Mission cave = missions.Find(m => m._missionIndex == Missions.AccessCaveA);
+		int slot = missions.IndexOf(cave);
+		Play.Logic.switchArea(eArea.CAVE);
+		Assert.NotNull(Scenes.Find("_popupMissionText", 1));
+
+		Assert.True(Play.Until(() => Play.Label("_titleGameOverDistance") != null, 30));
+		Assert.Null(Scenes.Find("_popupMissionText", 1));
+		Assert.Equal(MissionStatus.Finnished, cave._status);
+		Assert.Equal(2, PlayerPrefs.GetInt("mission_" + Missions.AccessCaveA));
+		Assert.Equal(Constants.START_HEARTS + cave._rewardValue, Play.Shop.currentHearts());
+		Assert.NotEqual(Missions.AccessCaveA, MissionManager.getCurrentMissions(false)[slot]._missionIndex);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void ACheetahBoostCarriesTheGorillaPastTheRocks()
+	{
+		Play.Start(new Dictionary<string, int> { { "simpleBoostUtil", 1 } });
+		Play.Run();
+		Play.Do("click Cheetah");
+		Assert.Equal(0, Play.Shop.getItemLevel(ShopManager.Items.SimpleBoost));
+		Assert.True(Play.Until(() => Play.Gorilla.isOnCheeta(), 2));
+		Play.Do("wait 5");
+		Assert.True(Play.Gorilla.isAlive());
+		Assert.True(GameStats.getMeters() > 100);
+	}
 }

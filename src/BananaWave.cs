@@ -56,11 +56,15 @@ public class BananaWave : Singleton<BananaWave>
 	}
 
 	/// <summary>
-	/// Puts the wave back at the left edge of the view, or behind it.
+	/// Puts the wave back at the left edge of the view, or behind it. At a restart or a revive the
+	/// camera still shows the last frame, so the edge is taken no further on than where the camera
+	/// will put it: with the gorilla a fifth of the view left of centre.
 	/// </summary>
 	public void resetWave(bool onScreen)
 	{
-		float x = Singleton<BKCamera>.Instance.cameraLeft - (onScreen ? FRONT_OFFSET : START_BEHIND_SCREEN + FRONT_OFFSET);
+		BKCamera view = Singleton<BKCamera>.Instance;
+		float left = Mathf.Min(view.cameraLeft, Singleton<GameLogic>.Instance.mainChar.getPosition().x - view.cameraWidth * (0.5f - 0.2f));
+		float x = left - (onScreen ? FRONT_OFFSET : START_BEHIND_SCREEN + FRONT_OFFSET);
 		transform.position = new Vector3(x, Singleton<GameLogic>.Instance.currentYoffset, 0);
 		_reductionTimer = 0;
 		_acceleration = 0;

@@ -102,6 +102,17 @@ public class RunTests
 	}
 
 	[Fact]
+	public void ARestartedRunIsNotCaughtByTheWaveAtItsStart()
+	{
+		Play.Start();
+		Play.Run();
+		Play.Do("wait 2", "click HudPauseButton", "click Restart", "wait 4");
+		Assert.True(Play.Logic.isGameRunning());
+		Assert.True(Play.Gorilla.isAlive());
+		Assert.False(Singleton<BananaWave>.Instance.isOnScreen());
+	}
+
+	[Fact]
 	public void ACrashOffersARevivePricedInDoublingGoldenHearts()
 	{
 		Play.Start();

@@ -668,7 +668,7 @@ public class CloudManager : Singleton<CloudManager>
         updateBananaValuesWithCloudData( useLocalValues , dict,  "pi_" + (int)PowerUpType.BIG_BOOST,             ProfileData.doubleBoostUtil);
         updateBananaValuesWithCloudData( useLocalValues , dict,  "pi_" + (int)PowerUpType.FULL_POWER_BAR,        ProfileData.fullPowerBarUtil);
         updateBananaValuesWithCloudData( useLocalValues , dict,  "pi_" + (int)PowerUpType.WATER_BOUNCE,          ProfileData.waterBounceUtil);
-        updateBananaValuesWithCloudData( useLocalValues , dict,  "pi_" + (int)PowerUpType.FORCE_BOOST,           ProfileData.doubleBoostUtil);
+        updateBananaValuesWithCloudData( useLocalValues , dict,  "pi_" + (int)PowerUpType.FORCE_BOOST,           ProfileData.doubleBananasUtil);
         updateBananaValuesWithCloudData( useLocalValues , dict,  "pi_" + (int)PowerUpType.TURTLE,                ProfileData.turtlePowerup);
         updateBananaValuesWithCloudData( useLocalValues , dict,  "pi_" + (int)PowerUpType.TREASURE,              ProfileData.treasurePowerup);
         updateBananaValuesWithCloudData( useLocalValues , dict,  "pi_" + (int)PowerUpType.BANANA_DASH,           ProfileData.bananaDashUtil);

@@ -113,6 +113,15 @@ public class Tutorial : MonoBehaviour
         GameLogic.onGameUpdate -= updateCollectBananas2;
         GameLogic.onGameUpdate -= finishTutorial;
         GameLogic.onGameUpdate -= updateDash;
+        GameLogic.onGameUpdate -= updateDashForRock;
+
+        // Unregister the handlers the steps add
+        MoveController.onStartJump -= countJumps;
+        MoveController.onStartFastFall -= triggeredFastFall;
+        MoveController.onEndGlide -= resetGlideInfo;
+        MoveController.onEndTackle -= onDashFinished;
+        MoveController.onStartDash -= unpause;
+        MoveController.onEndTackle -= onDestroyRock;
 
         // Stats stay off for the whole tutorial and are switched back on only here.
         GameStats.updateStats = true;

@@ -45,4 +45,37 @@ public class StartTests
 		Assert.True(Play.Logic.isGameRunning());
 		Play.NoErrors();
 	}
+
+	[Fact]
+	public void ATutorialRestartedAtTheRockStepRunsEveryStepAgain()
+	{
+		Play.NewProfile(new Dictionary<string, int> { { "notificationsOn", 1 } });
+		Scenes.Start();
+		Play.Run();
+		tutorialToTheFirstDash();
+		Play.Do("swipe right");
+		Assert.True(Play.Until(() => Scenes.Find("guiPowerDash", 1) != null, 40));
+
+		Play.Do("back", "click Restart");
+		tutorialToTheFirstDash();
+		Play.Do("swipe right", "wait 2");
+		Assert.Null(Scenes.Find("guiGoodLuck", 1));
+		Assert.NotEqual(1, ProfileManager.getData(ProfileData.tutorialEnabled));
+		Assert.True(Play.Until(() => Scenes.Find("guiPowerDash", 1) != null, 40));
+		Play.NoErrors();
+	}
+
+	/// <summary>Three jumps, a jump onto the platform, a fast fall, three glides and the bananas, up to the dash prompt.</summary>
+	static void tutorialToTheFirstDash()
+	{
+		Assert.True(Play.Until(() => Scenes.Find("guiJump1", 1) != null, 10));
+		Play.Do("tap", "wait 0.8", "tap", "wait 0.8", "tap", "wait 0.8");
+		for (int i = 0; i < 8 && Scenes.Find("guiSwipeDown", 1) == null; i++) Play.Do("tap", "wait 0.5");
+		Assert.True(Play.Until(() => Scenes.Find("guiSwipeDown", 1) != null, 10));
+		Play.Do("wait 0.4", "tap", "wait 0.3", "swipe down");
+		Assert.True(Play.Until(() => Scenes.Find("guiHold", 1) != null, 10));
+		for (int i = 0; i < 6 && Scenes.Find("guiHold", 1) != null; i++) Play.Do("wait 0.3", "hold", "wait 0.6", "release");
+		Assert.True(Play.Until(() => Scenes.Find("guiSwipeRight", 1) != null, 40));
+		Play.Do("wait 0.4");
+	}
 }

@@ -15,6 +15,8 @@ public static class Program
 
 	public static int Main(string[] args)
 	{
+		// A fixed seed: the same commands play the same run.
+		UnityEngine.Random.InitState(7);
 		Scenes.Start();
 		Console.WriteLine("Loaded. Commands: click NAME [N], tap, hold, release, swipe down, swipe right, back, wait SECONDS, show, quit");
 		string line;
@@ -321,6 +323,7 @@ class GameScene
 		go.transform.position = new Vector3(0, Constants.GROUND_HEIGHT, 0);
 		MainCharacter character = go.AddComponent<MainCharacter>();
 		GameObject trigger = Scenes.child("Collider", go);
+		trigger.tag = "Player";
 		trigger.transform.localPosition = new Vector3(0, MainCharacter.COLLISION_DEFAULT_SIZE_Y / 2, 0);
 		character.colliderTransform = trigger.transform;
 		character.playerCollider = trigger.AddComponent<BoxCollider2D>();
@@ -384,8 +387,9 @@ class GameScene
 			area.AreaBottom = offset(type);
 			area.cameraOffset = offset(type) + 6;
 			area.animal = animal(type, out area.animalCategory);
-			area.animalHeight = 1;
-			area.animalAppearDistance = 300;
+			// The snake's rope hangs the gorilla above the rocks; the other animals are met on the ground.
+			area.animalHeight = type == eArea.BEACH ? 2.6f : 1;
+			area.animalAppearDistance = 50;
 			area.restScene = Engine.Asset(() => chunk(null, type, 0, 1, BKScene.eEntrance.NONE, false).gameObject);
 			if (type == eArea.UNDERWATER)
 			{
@@ -424,7 +428,12 @@ class GameScene
 			chunk(scenes, eArea.JUNGLE, difficulty, BKSceneCategory.TUTORIAL, BKScene.eEntrance.NONE, false);
 	}
 
-	/// <summary>Ten units of ground with a few bananas over it and, maybe, one obstacle.</summary>
+	/// <summary>
+	/// Ten units of ground with a few bananas over it and, maybe, one obstacle: a rock, or in the
+	/// jungle's easiest chunks a liana with a rocket before it, and a gap in the cave's and the
+	/// treetop's; a banana rock in the jungle's and the cave's second ones. Each chunk with an
+	/// obstacle has a magnet.
+	/// </summary>
 	static BKScene chunk(GameObject parent, eArea area, int difficulty, int category, BKScene.eEntrance entrance, bool obstacle)
 	{
 		GameObject go = Scenes.child(area + " " + difficulty + " " + category + " " + entrance, parent);
@@ -444,9 +453,22 @@ class GameScene
 			scene.pieces.Add(piece(entrance == BKScene.eEntrance.CAVE ? BKId.CAVE : BKId.PIPE, 4.6f, 0));
 			return scene;
 		}
+		if (!obstacle)
+		{
+			scene.platforms.Add(piece(BKId.GROUND_PLATFORM, 7.5f, 0));
+			return scene;
+		}
+		scene.pieces.Add(piece(BKId.MAGNET, 5, 1.2f));
+		if (difficulty == 0 && (area == eArea.CAVE || area == eArea.TREE_TOP))
+			return scene;
 		scene.platforms.Add(piece(BKId.GROUND_PLATFORM, 7.5f, 0));
-		if (obstacle)
-			scene.pieces.Add(piece(BKId.ROCK, 8, 0));
+		if (area == eArea.JUNGLE && category == 1 && difficulty == 0)
+		{
+			scene.pieces.Add(piece(BKId.BEACH_ROCKET, 1, Constants.GROUND_HEIGHT + 0.44f));
+			scene.pieces.Add(piece(BKId.ROPE, 7, Constants.GROUND_HEIGHT + LIANA_LENGTH + 0.5f));
+		}
+		else
+			scene.pieces.Add(piece((area == eArea.JUNGLE || area == eArea.CAVE) && difficulty == 1 ? BKId.BANANA_ROCK : BKId.ROCK, 8, 0));
 		return scene;
 	}
 
@@ -470,12 +492,16 @@ class GameScene
 		}
 		pooled(Engine.Asset(() => banana()), 12);
 		pooled(Engine.Asset(() => obstacle(BKId.ROCK, 0.8f)), 3);
+		pooled(Engine.Asset(() => obstacle(BKId.BANANA_ROCK, 0.8f)), 2);
+		pooled(Engine.Asset(() => liana()), 2);
+		pooled(Engine.Asset(() => rocket()), 1);
+		pooled(Engine.Asset(() => model(bkObject<Magnet>(BKId.MAGNET, "magnet")).gameObject), 3);
 		pooled(Engine.Asset(() => obstacle(BKId.CAVE, 2f)), 1);
 		pooled(Engine.Asset(() => obstacle(BKId.PIPE, 2f)), 1);
 		pooled(Engine.Asset(() => bkObject<scoreBanana>(BKId.BANANA_SCORE, "scoreBanana").gameObject), 10);
 		pooled(Engine.Asset(() => spawnedBanana()), 10);
 		pooled(Engine.Asset(() => bkObject<NakedTurtle>(BKId.NAKED_TURTLE, "nakedTurtle").gameObject), 1);
-		pooled(Engine.Asset(() => bkObject<BKObject>(BKId.CANOPY_POLE_VISUAL, "canopyPole").gameObject), 10);
+		pooled(Engine.Asset(() => bkObject<BKObject>(BKId.CANOPY_POLE_VISUAL, "canopyPole").gameObject), 24);
 		pooled(Engine.Asset(() => canopyRope()), 4);
 		foreach (eArea area in AREAS)
 		{
@@ -497,8 +523,8 @@ class GameScene
 				return go;
 			});
 			prefabs.Add(prefab);
-			particles.Pools.Add(new ParticlePoolManager.GOPool { prefab = prefab, size = 5 });
-			for (int i = 0; i < 5; i++)
+			particles.Pools.Add(new ParticlePoolManager.GOPool { prefab = prefab, size = 10 });
+			for (int i = 0; i < 10; i++)
 			{
 				GameObject copy = (GameObject)UnityEngine.Object.Instantiate(prefab);
 				copy.name = prefab.name;
@@ -551,17 +577,46 @@ class GameScene
 	static GameObject banana()
 	{
 		Banana b = model(bkObject<Banana>(BKId.BANANA, "banana"));
-		b.normalModel = Scenes.child("normalModel", b.gameObject);
-		b.normalModel.AddComponent<SpriteRenderer>();
+		b.normalModel = make<SpriteRenderer>("normalModel", b.gameObject).gameObject;
+		b.goldenModel = make<SpriteRenderer>("goldenModel", b.gameObject).gameObject;
 		return b.gameObject;
 	}
 
 	static GameObject spawnedBanana()
 	{
 		BananaSpawn b = model(bkObject<BananaSpawn>(BKId.BANANA_SPAWN, "bananaSpawn"));
-		b.normalModel = Scenes.child("normalModel", b.gameObject);
-		b.normalModel.AddComponent<SpriteRenderer>();
+		b.normalModel = make<SpriteRenderer>("normalModel", b.gameObject).gameObject;
+		b.goldenModel = make<SpriteRenderer>("goldenModel", b.gameObject).gameObject;
 		return b.gameObject;
+	}
+
+	/// <summary>How far below its hook a liana's end hangs, where the gorilla grabs it.</summary>
+	const float LIANA_LENGTH = 3;
+
+	static GameObject liana()
+	{
+		Rope rope = bkObject<Rope>(BKId.ROPE, "liana");
+		RopeTrigger end = make<RopeTrigger>("end", rope.gameObject);
+		end.transform.localPosition = new Vector3(0, -LIANA_LENGTH, 0);
+		end._rope = rope;
+		BoxCollider2D grip = end.gameObject.AddComponent<BoxCollider2D>();
+		grip.size = new Vector2(0.4f, 1.2f);
+		rope._collider = grip;
+		return rope.gameObject;
+	}
+
+	/// <summary>The rocket; its flight clip is not played, so its rocketTransform stands where the clip ends, above the view.</summary>
+	static GameObject rocket()
+	{
+		Rocket r = model(bkObject<Rocket>(BKId.BEACH_ROCKET, "rocket"));
+		r.radius = 0.4f;
+		r.ps1 = make<ParticleSystem>("ps1", r.gameObject);
+		r.ps2 = make<ParticleSystem>("ps2", r.gameObject);
+		r.ps3 = make<ParticleSystem>("ps3", r.gameObject);
+		foreach (ParticleSystem ps in new[] { r.ps1, r.ps2, r.ps3 }) ps.gameObject.AddComponent<SpriteRenderer>();
+		r.rocketTransform = Scenes.child("rocketTransform", r.gameObject).transform;
+		r.rocketTransform.localPosition = new Vector3(0, 20, 0);
+		return r.gameObject;
 	}
 
 	/// <summary>An obstacle standing on the ground, that the gorilla has to jump or dash.</summary>
@@ -571,6 +626,7 @@ class GameScene
 		o.gameObject.tag = "PlatformObstacle";
 		o.killonHit = true;
 		o.destructionSoundId = FastSoundsManager.FastSounds.BreakRock;
+		if (id == BKId.BANANA_ROCK) o.bananas = 5;
 		BoxCollider2D box = o.gameObject.AddComponent<BoxCollider2D>();
 		box.size = new Vector2(0.8f, height);
 		box.offset = new Vector2(0, Constants.GROUND_HEIGHT + height / 2);
@@ -587,6 +643,8 @@ class GameScene
 	static GameObject canopyRope()
 	{
 		CanopyRope rope = bkObject<CanopyRope>(BKId.CANOPY_ROPE, "canopyRope");
+		// A rope reaches up to the next pole, 6 units on from where it starts.
+		rope.halfSize = 6;
 		rope.ropeSegments = new[] { BKId.CANOPY_POLE_VISUAL };
 		rope.ropeWidth = new[] { 1f };
 		return rope.gameObject;

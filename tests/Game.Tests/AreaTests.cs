@@ -133,4 +133,43 @@ public class AreaTests
 		Play.Logic.switchArea(eArea.TREE_TOP);
 		Assert.False(((Treetop)Play.Logic.getArea(eArea.TREE_TOP)).tryGiraffeBounce());
 	}
+
+	[Fact]
+	public void ADashOffALianaEntersTheTreetopAndAFallFromItLeadsBackToTheJungle()
+	{
+		Play.Start(new Dictionary<string, int> { { "fullPowerBarUtil", 1 } });
+		Play.Run();
+		Assert.True(Play.Until(() => Play.Move.getMoveState() == MoveController.PlayerStates.Rope, 5));
+		Assert.Equal(1, GameStats.getValue(Stats.GRABBED_ROPES));
+		Play.Do("swipe right");
+		Assert.Equal(eArea.TREE_TOP, Play.Logic.currentAreaType);
+		Assert.True(Play.Until(() => Play.Logic.currentAreaType == eArea.JUNGLE, 6));
+		Assert.True(Play.Gorilla.isAlive());
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void AFallIntoTheCavesLavaLeadsBackToTheJungle()
+	{
+		Play.Start(new Dictionary<string, int> { { "fullPowerBarUtil", 1 } });
+		Play.Run();
+		Assert.True(Play.Dodge(() => Play.Logic.currentAreaType == eArea.CAVE, 30));
+		Assert.True(Play.Dodge(() => Play.Logic.currentAreaType == eArea.JUNGLE, 15));
+		Assert.Equal(1, GameStats.getValue(Stats.COLLISION_WITH_LAVA));
+		Assert.True(Play.Gorilla.isAlive());
+	}
+
+	[Fact]
+	public void ARocketTakesTheGorillaToTheBeach()
+	{
+		Play.Start(new Dictionary<string, int> { { "timesEnteredCaveTotal", 1 }, { "underwaterAccess", 1 } });
+		Play.Run();
+		Singleton<PowerupManager>.Instance.forceSpawnRocket(Play.Gorilla.transform.position + new Vector3(1.5f, 0.44f, 0));
+		Assert.True(Play.Until(() => Play.Logic.currentAreaType == eArea.BEACH, 3));
+		Assert.Equal(1, GameStats.getValue(Stats.GRABBED_ROCKETS));
+		Play.Do("wait 2");
+		Assert.True(Play.Gorilla.isAlive());
+		Assert.Equal(eArea.BEACH, Singleton<SceneManager>.Instance.lastScene.GetComponent<BKScene>().area);
+		Play.NoErrors();
+	}
 }

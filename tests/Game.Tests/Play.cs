@@ -80,6 +80,27 @@ static class Play
 		return condition();
 	}
 
+	/// <summary>
+	/// Plays as a player watching the screen, until the condition holds or the seconds run out:
+	/// jumps each rock as it comes, and dashes into a cave or pipe entrance while the bar is full.
+	/// </summary>
+	public static bool Dodge(Func<bool> condition, float seconds)
+	{
+		return Until(() =>
+		{
+			if (Move.getMoveState() != MoveController.PlayerStates.Run || Gorilla.getPlayerState() != MainCharacter.PlayerState.Normal) return condition();
+			foreach (BKObject o in GameObject.Find("Pool").GetComponentsInChildren<BKObject>(false))
+			{
+				float ahead = o.transform.position.x - Move.position.x;
+				if ((o.bkId == BKId.ROCK || o.bkId == BKId.BANANA_ROCK) && ahead > 0 && ahead < Move.getVelocity().x * 0.3f + 0.1f) Do("tap");
+				else if ((o.bkId == BKId.CAVE || o.bkId == BKId.PIPE) && ahead > 0 && ahead < 1.5f && Singleton<GuiFunctionality>.Instance._tackleProgressBar.value >= 1) Do("swipe right");
+				else continue;
+				break;
+			}
+			return condition();
+		}, seconds);
+	}
+
 	public static GameLogic Logic { get { return Singleton<GameLogic>.Instance; } }
 	public static MainCharacter Gorilla { get { return Logic.mainChar; } }
 	public static MoveController Move { get { return Gorilla.getMoveController(); } }

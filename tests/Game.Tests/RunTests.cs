@@ -126,7 +126,7 @@ public class RunTests
 		Assert.Equal(Constants.START_HEARTS - 1, Play.Shop.currentHearts());
 		Assert.Equal(2, powerups.getGolderHeartsNeeded());
 
-		Assert.True(Play.Until(() => Play.Logic.IsOnGameOver() && Play.Label("_reviveCost") != null, 10));
+		Assert.True(Play.Until(() => Play.Logic.IsOnGameOver() && Play.Label("_reviveCost") != null, 15));
 		Assert.Equal("2", Play.Label("_reviveCost"));
 		Play.Do("click RebirthButton");
 		Assert.True(Play.Until(() => Play.Logic.isGameRunning(), 8));
@@ -194,5 +194,45 @@ public class RunTests
 		Play.Do("wait 5");
 		Assert.True(Play.Gorilla.isAlive());
 		Assert.True(GameStats.getMeters() > 100);
+	}
+
+	[Fact]
+	public void AGoldenBananaCountsEachBananaTwice()
+	{
+		Play.Start(new Dictionary<string, int> { { "goldenBananaItem", 1 } });
+		Play.Run();
+		Play.Do("wait 1");
+		Assert.True(GameStats.getBananas() > 0);
+		Assert.Equal(0, GameStats.getBananas() % 2);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void AMagnetPullsInABananaOutOfReach()
+	{
+		Play.Start(new Dictionary<string, int> { { "magnetPowerup", 1 } });
+		Play.Run();
+		for (int i = 0; i < 9 && !Singleton<GuiFunctionality>.Instance.isMagnetActive(); i++)
+		{
+			PoolManager.Instance.spawnObject(BKId.MAGNET, Play.Gorilla.transform.position + new Vector3(1, 0.44f, 0));
+			Play.Do("wait 0.3");
+		}
+		Assert.True(Singleton<GuiFunctionality>.Instance.isMagnetActive());
+		int bananas = GameStats.getBananas();
+		PoolManager.Instance.spawnObject(BKId.BANANA, Play.Gorilla.transform.position + new Vector3(1, 1.7f, 0));
+		Play.Do("wait 0.5");
+		Assert.Equal(bananas + 1, GameStats.getBananas());
+	}
+
+	[Fact]
+	public void ABananaDashThroughABananaRockDropsItsBananas()
+	{
+		Play.Start(new Dictionary<string, int> { { "bananaDashUtil", 1 }, { "fullPowerBarUtil", 1 } });
+		Play.Run();
+		PoolManager.Instance.spawnObject(BKId.BANANA_ROCK, Play.Gorilla.transform.position + new Vector3(2, 0, 0));
+		Play.Do("swipe right", "wait 0.5");
+		Assert.Equal(1, GameStats.getValue(Stats.COLLISION_WITH_BANANA_ROCKS));
+		Assert.Equal(5, GameStats.getValue(Stats.GRABBED_BANANAS_DASH));
+		Assert.True(Play.Gorilla.isAlive());
 	}
 }

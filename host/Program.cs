@@ -200,7 +200,7 @@ class GameScene
 	/// <summary>Arrays the code indexes, by class and field, with the length it indexes.</summary>
 	static readonly Dictionary<string, int> LENGTHS = new Dictionary<string, int>
 	{
-		{ "BKAdManager.promos", 7 }, { "Tutorial.guiJumpTick", 3 }, { "Tutorial.guiGlideTick", 3 },
+		{ "Tutorial.guiJumpTick", 3 }, { "Tutorial.guiGlideTick", 3 },
 		{ "SpriteAnimator.animations", 3 }, { "Animation.frames", 1 },
 		{ "Blowfish.spriteAnimator", 3 }, { "CanopyRope.ropeSegments", 1 }, { "CanopyRope.ropeWidth", 1 },
 	};
@@ -235,6 +235,7 @@ class GameScene
 		{ "MissionButton", "Missions" }, { "BackButton", "Back" }, { "PowerShopButton", "Power-ups" }, { "UtilitiesShopButton", "Utilities" },
 		{ "HatsShopButton", "Hats" }, { "ParachutesShopButton", "Parachutes" }, { "SuperPowerShopButton", "Mega boosts" },
 		{ "AchievementsShopButton", "Achievements" }, { "MoreBananas", "+" }, { "MoreHearts", "+" },
+		{ "PromoBuy", "Buy" }, { "freeheartButton", "Free heart" },
 	};
 
 	/// <summary>A button the game tells apart by its object's name, with its caption.</summary>
@@ -298,6 +299,7 @@ class GameScene
 		ObjectManager objects = manager<ObjectManager>();
 		objects.rocketFall = make<RocketFall>("rocketFall", objects.gameObject);
 		objects.glow = make<Animator>("glow", objects.gameObject, false).gameObject;
+		objects._bestDistanceSign = Scenes.child("_bestDistanceSign", objects.gameObject, false);
 		buildWave();
 		buildInterface();
 		tutorial(manager<Tutorial>());
@@ -688,7 +690,7 @@ class GameScene
 			button(name, menu);
 		GameObject toggle = Scenes.child("MenuButton", menu);
 		toggle.AddComponent<UIButton>().onClick.Add(new EventDelegate(toggle.AddComponent<GUIInput>(), "onMainMenuClick"));
-		under(menu, "GuiFunctionality", "mainMenuRedIndicator", "_shopCounter");
+		gui.mainMenuRedIndicator = badge("mainMenuRedIndicator", menu, "_shopCounter");
 
 		// The run's HUD.
 		GameObject hud = Scenes.child("HUD", ui);
@@ -713,12 +715,13 @@ class GameScene
 		reviveClips.AddState("RevivirIdle", 1);
 		reviveClips.AddTransition("In-Out", false, "RevivirIdle");
 		button("RebirthButton", revive);
-		button("freeheartButton", revive);
 		under(revive, "GuiFunctionality", "_reviveCost", "_currentHearts", "_rebirthTime");
 		gui._notEnoughGoldenHearts = make<UIWidget>("NotEnoughGoldenHearts", ui);
 		foreach (string name in new[] { "100heartButton", "25heartButton", "5heartsButton" })
 			button(name, gui._notEnoughGoldenHearts.gameObject);
-		manager<MoreHeartsPopup>(gui._notEnoughGoldenHearts.transform);
+		MoreHeartsPopup moreHearts = manager<MoreHeartsPopup>(gui._notEnoughGoldenHearts.transform);
+		moreHearts.freeHearts = Scenes.child("freeHearts", moreHearts.gameObject);
+		button("freeheartButton", moreHearts.freeHearts);
 
 		// The stash, the back button and the windows of the side panel.
 		GameObject stashGo = Scenes.child("Stash", ui);
@@ -744,8 +747,12 @@ class GameScene
 		foreach (string close in new[] { "ClosePause", "OpenClose" }) panelClips.AddTransition(close, true, "ShopOutro");
 		panelClips.AddTransition("menuOpen", false, "ShopOutro");
 		gui._shopMain = window("ShopMain", panel, "AchievementsShopButton", "ParachutesShopButton", "UtilitiesShopButton", "PowerShopButton", "HatsShopButton", "SuperPowerShopButton");
-		under(gui._shopMain, "GuiFunctionality", "_hatCounter", "_parachuteCounter", "_utilityCounter", "_powerUpCounter", "_superPowerCounter",
-			"hatRedIndicator", "parachuteRedIndicator", "powerUpRedIndicator", "utilityRedIndicator", "superPowerRedIndicator", "shopTopBarPosition");
+		under(gui._shopMain, "GuiFunctionality", "shopTopBarPosition");
+		gui.hatRedIndicator = badge("hatRedIndicator", gui._shopMain, "_hatCounter");
+		gui.parachuteRedIndicator = badge("parachuteRedIndicator", gui._shopMain, "_parachuteCounter");
+		gui.powerUpRedIndicator = badge("powerUpRedIndicator", gui._shopMain, "_powerUpCounter");
+		gui.utilityRedIndicator = badge("utilityRedIndicator", gui._shopMain, "_utilityCounter");
+		gui.superPowerRedIndicator = badge("superPowerRedIndicator", gui._shopMain, "_superPowerCounter");
 		gui._options = window("Options", panel, "CreditsButton", "MoreGamesButton", "RestoreButton");
 		gui._toggleTutorial = namedButton<UIButtonToggle>("TutorialButton", gui._options);
 		gui._toggleCloud = namedButton<UIButtonToggle>("CloudButton", gui._options);
@@ -777,11 +784,16 @@ class GameScene
 			won.AddState("MissionIdle", 1);
 			won.AddTransition("start", true, "MissionComplete");
 		}
-		gui._scoreScreen = window("ScoreScreen", panel, "PlayAgainButton", "MissionButton", "ScoreGameCenterButton", "ScoreTwitterButton", "HomeButton", "PromoBuy", "ShopButton");
+		gui._scoreScreen = window("ScoreScreen", panel, "PlayAgainButton", "MissionButton", "ScoreGameCenterButton", "ScoreTwitterButton", "HomeButton", "ShopButton");
 		gui._shareButton = namedButton<UIButton>("ShareButton", gui._scoreScreen);
-		under(gui._scoreScreen, "GuiFunctionality", "_bananasValue", "_distanceValue", "_scoreBananaLabel", "_scoreDistanceLabel", "_scoreShopCounter",
-			"_shopButtonAnimation", "_shopRedIndicator", "_deadPic1", "_deadPic2", "_deadPic3");
-		under(gui._scoreScreen, "BKAdManager", "promos");
+		under(gui._scoreScreen, "GuiFunctionality", "_bananasValue", "_distanceValue", "_scoreBananaLabel", "_scoreDistanceLabel",
+			"_shopButtonAnimation", "_deadPic1", "_deadPic2", "_deadPic3");
+		gui._shopRedIndicator = badge("_shopRedIndicator", gui._scoreScreen, "_scoreShopCounter");
+		// Each promotion holds its own buy button; showPromos switches them on and off.
+		BKAdManager ads = (BKAdManager)shared[typeof(BKAdManager)];
+		ads.promos = new GameObject[7];
+		for (int i = 0; i < ads.promos.Length; i++)
+			ads.promos[i] = window("promo" + i, gui._scoreScreen, "PromoBuy");
 		gui._stats = window("Stats", panel, "CupButton", "CrownButton");
 		gui._statsParent = Scenes.child("StatsParent", gui._stats);
 		stat(gui._statsParent, "stat_bestDistance", ProfileData.bestDistance);
@@ -856,6 +868,14 @@ class GameScene
 	{
 		GameObject go = Scenes.child(name, panel, false);
 		foreach (string b in buttons) button(b, go);
+		return go;
+	}
+
+	/// <summary>A red badge with its count on it, so hiding the badge hides the number.</summary>
+	GameObject badge(string name, GameObject parent, string counter)
+	{
+		GameObject go = Scenes.child(name, parent);
+		under(go, "GuiFunctionality", counter);
 		return go;
 	}
 

@@ -20,6 +20,7 @@ public static class HZInterstitialAd
 
 	public static void show(string tag)
 	{
+		UnityEngine.Debug.Log("Heyzap: interstitial " + tag);
 		report("show", tag);
 		report("hide", tag);
 	}
@@ -37,6 +38,7 @@ public static class HZIncentivizedAd
 
 	public static void show(string tag)
 	{
+		UnityEngine.Debug.Log("Heyzap: rewarded video " + tag);
 		report("show", tag);
 		report("incentivized_result_complete", tag);
 		report("hide", tag);

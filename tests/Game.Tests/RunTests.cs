@@ -134,6 +134,21 @@ public class RunTests
 	}
 
 	[Fact]
+	public void TheFreeHeartOfTheGoldenHeartsShopPaysForARevive()
+	{
+		Play.Start(new Dictionary<string, int> { { "timesLoaded", 1 }, { "goldenHeartCurrent", 0 } });
+		Play.Run();
+		Assert.True(Play.Until(() => Play.Label("_reviveCost") != null, 10));
+		Play.Do("click RebirthButton", "wait 1");
+		Assert.Null(Scenes.Find("RebirthButton", 1));
+		Play.Do("click freeheartButton", "wait 0.5", "click TextYesButton");
+		Assert.True(Play.Until(() => Play.Logic.isGameRunning() && !Play.Logic.isPaused(), 8));
+		Assert.Equal(0, Play.Shop.currentHearts());
+		Assert.Equal(1, ProfileManager.getData(ProfileData.usedVideoPromoHeart));
+		Assert.Null(Scenes.Find("freeheartButton", 1));
+	}
+
+	[Fact]
 	public void TheScoreScreenShowsTheBananasCollected()
 	{
 		Play.Start();

@@ -15,6 +15,7 @@ public class StartTests
 		Assert.True(Play.Logic.isOnMainMenu());
 		Assert.NotNull(Scenes.Find("PlayButton", 1));
 		Assert.Contains("PlayButton: Play", Play.Do("show"));
+		Assert.False(Singleton<ObjectManager>.Instance._bestDistanceSign.activeSelf);
 		Play.NoErrors();
 	}
 

@@ -50,7 +50,7 @@ public class BKSocialManager : Singleton<BKSocialManager>
     {
         // The Android back end is chosen on every game start, replacing any previous instance
         // without calling its onDisable.
-        this.activeSocialManager = new BKDefaultSocialManager();
+        this.activeSocialManager = new BKAndroidSocialManager();
         this.activeSocialManager.init();
         BKAchievement.initAchievements();
 
@@ -173,7 +173,7 @@ public class BKSocialManager : Singleton<BKSocialManager>
             // after another full wait.
             if (this.currentWait <= 0)
             {
-                this.currentScores = this.activeSocialManager.getFriendScores("leaderboard_bananakong_distance");
+                this.currentScores = this.activeSocialManager.getFriendScores(Constants.getRealServiceID(Constants.SERVICE_LEADERBOARD_DISTANCE_ID));
                 this.currentWait = this.FRIEND_SCORE_WAIT;
             }
             else

@@ -179,18 +179,15 @@ public class ShopManager : Singleton<ShopManager>
 
 	public int countBoughtHats()
 	{
-		int count = 0;
-		for (int i = 0; i < _hats.Length; i++)
-			count += _hats[i].isBought() ? 1 : 0;
-		return count;
+		return GameStats.countHatsBought();
 	}
 
+	/// <summary>
+	/// As GameStats counts them: the free default parachute is not bought.
+	/// </summary>
 	public int countBoughtParachutes()
 	{
-		int count = 0;
-		for (int i = 0; i < _parachutes.Length; i++)
-			count += _parachutes[i].isBought() ? 1 : 0;
-		return count;
+		return GameStats.countParachutesBought();
 	}
 
 	public int countBoughtPowerups()

@@ -22,6 +22,8 @@ static class Play
 		Environment.SetEnvironmentVariable("BK_PLAYERPREFS", Path.Combine(folder, "prefs.txt"));
 		Environment.SetEnvironmentVariable("BK_SNAPSHOTS", Path.Combine(folder, "snapshots"));
 		File.Delete(PlayerPrefs.path);
+		Directory.CreateDirectory(Path.Combine(folder, "snapshots"));
+		File.Delete(Path.Combine(folder, "snapshots", "PlayGames.txt"));
 		PlayerPrefs.Reload();
 		if (values != null)
 		{

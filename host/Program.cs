@@ -337,7 +337,6 @@ class GameScene
 		character._cheetaCharacterAnimator = character._cheetaCharacter.AddComponent<Animator>();
 		RuntimeAnimatorController cheetah = controller(character._cheetaCharacterAnimator, AnimatorUpdateMode.Normal);
 		cheetah.AddState("StartCheeta", 0.5f, "IdleCheeta");
-		cheetah.AddState("IdleCheeta", 1);
 		cheetah.AddState("EndCheeta", 0.4f);
 		cheetah.AddTransition("StartCheetaTrigger", true, "StartCheeta");
 		cheetah.AddTransition("EndCheetaTrigger", true, "EndCheeta");
@@ -684,7 +683,6 @@ class GameScene
 		gui._mainMenuAnimator = menu.AddComponent<Animator>();
 		RuntimeAnimatorController menuClips = controller(gui._mainMenuAnimator);
 		menuClips.AddState("MainMenuOut", 0.3f, "MainMenuIdle");
-		menuClips.AddState("MainMenuIdle", 1);
 		menuClips.AddTransition("menuVisible", false, "MainMenuOut");
 		foreach (string name in new[] { "googleSignIcon", "PlayButton", "Shop", "GameCenterButton", "MissionsButton", "StatsButton", "OptionsButton", "FacebookButton", "TwitterButton" })
 			button(name, menu);
@@ -712,7 +710,6 @@ class GameScene
 		GameObject revive = Scenes.child("RebirthPopup", ui, false);
 		gui._rebirthAnimator = revive.AddComponent<Animator>();
 		RuntimeAnimatorController reviveClips = controller(gui._rebirthAnimator);
-		reviveClips.AddState("RevivirIdle", 1);
 		reviveClips.AddTransition("In-Out", false, "RevivirIdle");
 		button("RebirthButton", revive);
 		under(revive, "GuiFunctionality", "_reviveCost", "_currentHearts", "_rebirthTime");
@@ -741,7 +738,6 @@ class GameScene
 		RuntimeAnimatorController panelClips = controller(gui._shopAnimator);
 		panelClips.AddState("ShopIntro", 0.5f);
 		panelClips.AddState("ShopOutro", 0.3f, "ShopIdle");
-		panelClips.AddState("ShopIdle", 1);
 		panelClips.AddTransition("menuOpen", true, "ShopIntro");
 		panelClips.AddTransition("ForceBackToPause", true, "ShopIntro");
 		foreach (string close in new[] { "ClosePause", "OpenClose" }) panelClips.AddTransition(close, true, "ShopOutro");
@@ -781,7 +777,6 @@ class GameScene
 			paying.child = "reward";
 			paying.eventName = "setNewMissionInfo";
 			paying.eventTime = 1.5f;
-			won.AddState("MissionIdle", 1);
 			won.AddTransition("start", true, "MissionComplete");
 		}
 		gui._scoreScreen = window("ScoreScreen", panel, "PlayAgainButton", "MissionButton", "ScoreGameCenterButton", "ScoreTwitterButton", "HomeButton", "ShopButton");

@@ -1845,6 +1845,8 @@ public class GuiFunctionality : Singleton<GuiFunctionality>
 		_titleLargeText.text = Localization.Get("ctDistanceGameOver");
 		_bananasValue.text = tempBananas.ToString();
 		_distanceValue.text = ProfileManager.getData(ProfileData.bestDistance).ToString() + "m";
+		// Temporary stash values are committed before saving, so the run's bananas are stored.
+		Singleton<ShopManager>.Instance._stash.commitTempValues();
 		int allItemsAvailableCount = Singleton<ShopManager>.Instance.getAllItemsAvailableCount();
 		if (allItemsAvailableCount > 0)
 		{
@@ -1865,8 +1867,6 @@ public class GuiFunctionality : Singleton<GuiFunctionality>
 		{
 			setPromotionActive(false);
 		}
-		// Temporary stash values are committed before saving, so the run's bananas are stored.
-		Singleton<ShopManager>.Instance._stash.commitTempValues();
 		ProfileManager.saveData();
 		MissionManager.resetCurrentMissions();
 		// Guards the game-over ad and the play counter so they happen once per run, even when the

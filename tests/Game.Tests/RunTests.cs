@@ -151,7 +151,7 @@ public class RunTests
 	[Fact]
 	public void TheScoreScreenShowsTheBananasCollected()
 	{
-		Play.Start();
+		Play.Start(new Dictionary<string, int> { { "bananaCurrent", 599 } });
 		Play.Run();
 		Assert.True(Play.Until(() => Play.Logic.IsOnGameOver(), 10));
 		int bananas = GameStats.getBananas();
@@ -160,7 +160,8 @@ public class RunTests
 		Assert.True(Play.Until(() => Play.Label("_bananasValue") != null, 20));
 
 		Assert.Equal(bananas.ToString(), Play.Label("_bananasValue"));
-		Assert.Equal(bananas, Play.Shop.currentBananas());
+		Assert.Equal(599 + bananas, Play.Shop.currentBananas());
+		Assert.Equal(Play.Shop.getAllItemsAvailableCount().ToString(), Play.Label("_scoreShopCounter"));
 		Play.Do("click HomeButton", "wait 6");
 		Assert.True(Play.Logic.isOnMainMenu());
 		Assert.NotNull(Scenes.Find("PlayButton", 1));

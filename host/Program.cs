@@ -15,8 +15,7 @@ public static class Program
 
 	public static int Main(string[] args)
 	{
-		// A fixed seed: the same commands play the same run.
-		UnityEngine.Random.InitState(7);
+		Seed();
 		Scenes.Start();
 		Console.WriteLine("Loaded. Commands: click NAME [N], tap, hold, release, swipe down, swipe right, back, wait SECONDS, show, quit");
 		string line;
@@ -34,6 +33,13 @@ public static class Program
 		}
 		Engine.Quit();
 		return 0;
+	}
+
+	/// <summary>Fixed seeds for the engine's random numbers and the game's own: the same commands play the same run.</summary>
+	public static void Seed()
+	{
+		UnityEngine.Random.InitState(7);
+		typeof(ThreadSafeRandom).GetField("Local", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new System.Random(7));
 	}
 
 	/// <summary>Runs one typed command; false when it is not one.</summary>
@@ -432,8 +438,8 @@ class GameScene
 	/// <summary>
 	/// Ten units of ground with a few bananas over it and, maybe, one obstacle: a rock, or in the
 	/// jungle's easiest chunks a liana with a rocket before it, and a gap in the cave's and the
-	/// treetop's; a banana rock in the jungle's and the cave's second ones. Each chunk with an
-	/// obstacle has a magnet.
+	/// treetop's; a banana rock in the jungle's and the cave's second ones; a rocket before the
+	/// beach's rock, and a hanging plant over the snake's. Each chunk with an obstacle has a magnet.
 	/// </summary>
 	static BKScene chunk(GameObject parent, eArea area, int difficulty, int category, BKScene.eEntrance entrance, bool obstacle)
 	{
@@ -463,13 +469,15 @@ class GameScene
 		if (difficulty == 0 && (area == eArea.CAVE || area == eArea.TREE_TOP))
 			return scene;
 		scene.platforms.Add(piece(BKId.GROUND_PLATFORM, 7.5f, 0));
-		if (area == eArea.JUNGLE && category == 1 && difficulty == 0)
-		{
+		if ((area == eArea.JUNGLE || area == eArea.BEACH) && category == 1 && difficulty == 0)
 			scene.pieces.Add(piece(BKId.BEACH_ROCKET, 1, Constants.GROUND_HEIGHT + 0.44f));
+		if (area == eArea.JUNGLE && category == 1 && difficulty == 0)
 			scene.pieces.Add(piece(BKId.ROPE, 7, Constants.GROUND_HEIGHT + LIANA_LENGTH + 0.5f));
-		}
 		else
 			scene.pieces.Add(piece((area == eArea.JUNGLE || area == eArea.CAVE) && difficulty == 1 ? BKId.BANANA_ROCK : BKId.ROCK, 8, 0));
+		// Past the snake ride's first chunk, a plant hangs down to the rider on the snake's rope.
+		if (area == eArea.BEACH && category == 21 && difficulty > 0)
+			scene.pieces.Add(piece(BKId.CANOPY_PLANT, 4, 2.1f));
 		return scene;
 	}
 
@@ -496,6 +504,7 @@ class GameScene
 		pooled(Engine.Asset(() => obstacle(BKId.BANANA_ROCK, 0.8f)), 2);
 		pooled(Engine.Asset(() => liana()), 2);
 		pooled(Engine.Asset(() => rocket()), 1);
+		pooled(Engine.Asset(() => canopyPlant()), 3);
 		pooled(Engine.Asset(() => model(bkObject<Magnet>(BKId.MAGNET, "magnet")).gameObject), 3);
 		pooled(Engine.Asset(() => obstacle(BKId.CAVE, 2f)), 1);
 		pooled(Engine.Asset(() => obstacle(BKId.PIPE, 2f)), 1);
@@ -632,6 +641,16 @@ class GameScene
 		box.size = new Vector2(0.8f, height);
 		box.offset = new Vector2(0, Constants.GROUND_HEIGHT + height / 2);
 		return o.gameObject;
+	}
+
+	/// <summary>A plant hanging from the canopy, above the head of a gorilla on foot, that kills on hit.</summary>
+	static GameObject canopyPlant()
+	{
+		CanopyPlant p = bkObject<CanopyPlant>(BKId.CANOPY_PLANT, "canopyPlant");
+		p.gameObject.tag = "Obstacle";
+		p.killonHit = true;
+		p.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(0.8f, 1);
+		return p.gameObject;
 	}
 
 	static GameObject animalPrefab(BKId id)

@@ -164,12 +164,30 @@ public class AreaTests
 	{
 		Play.Start(new Dictionary<string, int> { { "timesEnteredCaveTotal", 1 }, { "underwaterAccess", 1 } });
 		Play.Run();
+		rocketTo(eArea.BEACH, 1);
+
+		// A jump meets a snake at its height; with no life left the first hanging plant ends the ride.
+		Play.Do("tap");
+		Assert.True(Play.Until(() => Play.Move.getVelocity().y <= 0, 1));
+		PoolManager.Instance.spawnObject(BKId.ANIMAL_BEACH, new Vector3(Play.Move.position.x + 0.3f, Play.Logic.currentYoffset + Play.Logic.activeArea.getAnimalHeight(), 0));
+		Assert.True(Play.Until(() => Play.Gorilla.getPlayerState() == MainCharacter.PlayerState.Snake, 1));
+		Assert.True(Play.Until(() => Play.Gorilla.getPlayerState() == MainCharacter.PlayerState.Normal, 20));
+		Assert.Equal(1, GameStats.getValue(Stats.COLLISION_WITH_CANOPY_PLANT));
+		Assert.True(Play.Until(() => Play.Move.getMoveState() == MoveController.PlayerStates.Run, 3));
+
+		// The jungle's rocket in the beach takes the gorilla back.
+		rocketTo(eArea.JUNGLE, 2);
+		Play.NoErrors();
+	}
+
+	/// <summary>A rocket just ahead takes the gorilla to the other area, where the run goes on.</summary>
+	static void rocketTo(eArea area, int rockets)
+	{
 		Singleton<PowerupManager>.Instance.forceSpawnRocket(Play.Gorilla.transform.position + new Vector3(1.5f, 0.44f, 0));
-		Assert.True(Play.Until(() => Play.Logic.currentAreaType == eArea.BEACH, 3));
-		Assert.Equal(1, GameStats.getValue(Stats.GRABBED_ROCKETS));
+		Assert.True(Play.Until(() => Play.Logic.currentAreaType == area, 3));
+		Assert.Equal(rockets, GameStats.getValue(Stats.GRABBED_ROCKETS));
 		Play.Do("wait 2");
 		Assert.True(Play.Gorilla.isAlive());
-		Assert.Equal(eArea.BEACH, Singleton<SceneManager>.Instance.lastScene.GetComponent<BKScene>().area);
-		Play.NoErrors();
+		Assert.Equal(area, Singleton<SceneManager>.Instance.lastScene.GetComponent<BKScene>().area);
 	}
 }

@@ -35,7 +35,7 @@ static class Play
 		GameStats.reset();
 		GameStats.updateStats = true;
 		Unibiller.ApprovePurchasesForTest(false);
-		UnityEngine.Random.InitState(7);
+		Program.Seed();
 	}
 
 	/// <summary>The host's start on a profile that has done the tutorial and answered the reminders.</summary>

@@ -90,6 +90,7 @@ public class AlertFish : BKObject
             }
         }
 
+        _timer += dt;
         float yOffset = Mathf.Sin(_timer / _frequency) * _amplitude;
         // Height is rebuilt from the original height every frame. Only x builds up from velocity.
         _position.y = _originalHeight + yOffset;

@@ -63,8 +63,10 @@ public class BackgroundManager : MonoBehaviour {
 		// Clearing lastBG makes the next fill restart from an initial index instead of a successor
 		// chain.
 		lastBG = null;
-		// reset active temples
-		SceneManager.Instance.activeTemples = 0;
+		// reset active temples; only the main layer counts them
+		if (type == BackgroundType.MAINBG) {
+			SceneManager.Instance.activeTemples = 0;
+		}
 	}
 	
 	private void updateBG() {
@@ -123,13 +125,17 @@ public class BackgroundManager : MonoBehaviour {
 				
 				_newBG = findInactiveBG(_initialIndex);
 			} else {
-				// Loops until a successor with a free pooled tile is found; if no successor ever
-				// has one, this never exits.
-				while(_newBG == null) {
-					int _nextIndex = lastBG.getNextSuccesor();
-					_newBG = findInactiveBG(_nextIndex);
+				// A random successor first, then any successor with a free pooled tile.
+				int _nextIndex = lastBG.getNextSuccesor();
+				_newBG = findInactiveBG(_nextIndex);
+				for(int s = 0; _newBG == null && s < lastBG.successors.Length; s++) {
+					_newBG = findInactiveBG(lastBG.successors[s]);
 				}
-			}			
+			}
+			// With no free tile the rest of the screen stays unfilled until one is recycled.
+			if(_newBG == null) {
+				break;
+			}
 			// add it to position active list!
 			showingList.Add(_newBG);
 			bgList.Remove(_newBG);

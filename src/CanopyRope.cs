@@ -60,9 +60,8 @@ public class CanopyRope : BKObject {
 	}
 	
 	public float getRopeHigh(float posX) {
-		// Uses the normalised direction, so this is only the rope slope when direction.x is near
-		// 1; a 45° rope gives 0.707 per unit instead of 1.
-		return startPoint.y + (posX - startPoint.x) * _direction.y;
+		// The slope is direction.y / direction.x, so a 45° rope rises 1 per unit.
+		return startPoint.y + (posX - startPoint.x) * _direction.y / _direction.x;
 	}
 	
 	public void resetRope() {

@@ -13,26 +13,28 @@ public class FloorTesting : MonoBehaviour {
 	void Start () {
 		m_floorElements = new List<GameObject>();
 		float cameraPosition = m_mainCamera.transform.position.x;
-		m_lastDrawPosition = cameraPosition - m_mainCamera.orthographicSize;
+		float halfWidth = m_mainCamera.OrthographicBounds().extents.x;
+		m_lastDrawPosition = cameraPosition - halfWidth;
 		// Fill from the camera's left edge to 4 units past its right edge, so the first frames
-		// show no gap; half-width is orthographicSize here, as written.
-		while (m_lastDrawPosition < cameraPosition + m_mainCamera.orthographicSize + 4) {
+		// show no gap.
+		while (m_lastDrawPosition < cameraPosition + halfWidth + 4) {
 			createRandomGround();
 		}
 	}
 	
 	void Update () {
 		float cameraPosition = m_mainCamera.transform.position.x;
+		float halfWidth = m_mainCamera.OrthographicBounds().extents.x;
 		// At most one piece is added per frame, so a camera faster than one piece width per frame
 		// outruns the floor.
-		if (m_lastDrawPosition < cameraPosition + m_mainCamera.orthographicSize + 4) {
+		if (m_lastDrawPosition < cameraPosition + halfWidth + 4) {
 			createRandomGround();
 		}
 		// Walk backwards so RemoveAt does not shift entries not yet visited.
 		for (int i = m_floorElements.Count - 1; i >= 0; i--) {
 			GameObject uiObject = m_floorElements[i];
 			// Pieces are removed 2 units past the left edge, measured at their centre.
-			if (uiObject.transform.position.x <= cameraPosition - m_mainCamera.orthographicSize - 2) {
+			if (uiObject.transform.position.x <= cameraPosition - halfWidth - 2) {
 				m_floorElements.RemoveAt(i);
 				Destroy(uiObject);
 			}

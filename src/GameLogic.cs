@@ -102,11 +102,12 @@ public class GameLogic : Singleton<GameLogic> {
 
 	void Start () {
 		Singleton<FlurryUtil>.Instance.initFlurry();
-		initGameState();
 
 		if(introMainChar)
 			mainChar = GameObject.FindGameObjectWithTag("Player").GetComponent<MainCharacter>();
 		
+		initGameState();
+
 		if(onGameStart != null)
 			onGameStart();
 		
@@ -223,7 +224,7 @@ public class GameLogic : Singleton<GameLogic> {
 		mainChar.startRunning();
 		Singleton<MusicManager>.Instance.playMainLoop();
 		
-		if (introBananaParticles != null) {
+		if (introBananaParticles != null && introBananaParticles.activeSelf) {
 			// Counts the intro particle timer down only while PLAYING. StopIntroBananaParticle
 			// unsubscribes it and resets the timer for the next run.
 			onGameUpdate += WaitForIntroBananaUpdate;

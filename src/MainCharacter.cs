@@ -211,6 +211,8 @@ public class MainCharacter : MonoBehaviour
 
 		_feetPiranhaTimer = 0f;
 		_thornsTimer = 0f;
+		feetPiranha.SetActive(false);
+		thorns.SetActive(false);
 		_bubblesTimer = 0f;
 		_bubblesRushTimer = 0f;
 		_onTurtleRemaining = 0f;

@@ -62,15 +62,17 @@ public class Obstacle : BKObject {
 			if (!killonHit || bkId == BKId.BANANA_ROCK || (Singleton<PowerupManager>.Instance.hasBananaDash() && Singleton<GameLogic>.Instance.mainChar.isTackling())) {
 				int clusters = bananas;
 				int bananasPerCluster = 1;
-				// At most 5 clusters: 12 bananas give 5 clusters of 2, so integer division drops
-				// 2.
+				int remainder = 0;
+				// At most 5 clusters: 12 bananas give 5 clusters of 2, and the first two get one
+				// more each.
 				if (clusters > 5) {
 					bananasPerCluster = bananas/5;
+					remainder = bananas%5;
 					clusters = 5;
 				}
 				for (int i = 0; i < clusters; i++) {
 					Vector3 dirRand = Random.insideUnitSphere;
-					Singleton<ObjectManager>.Instance.onPickBanana(_cachedTransform.position + dirRand*.2f, bananasPerCluster, true);
+					Singleton<ObjectManager>.Instance.onPickBanana(_cachedTransform.position + dirRand*.2f, bananasPerCluster + (i < remainder ? 1 : 0), true);
 				}
 				if (Singleton<PowerupManager>.Instance.hasBananaDash()) {
 					GameStats.addValue(Stats.GRABBED_BANANAS_DASH, bananas);

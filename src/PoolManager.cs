@@ -205,7 +205,8 @@ public class PoolManager : MonoBehaviour
             if (_id == id)
             {
                 Platform platform = pool.prefab.GetComponent<Platform>();
-                if (platform.area == area)
+                // Breakable platforms are cloned for any area, as spawnPlatform accepts them.
+                if (platform.area == area || _id == BKId.PLATFORM_BREAKABLE || _id == BKId.PLATFORM_BREAKABLE_FLOOR)
                 {
                     GameObject tmp = (GameObject)Instantiate(pool.prefab);
                     Debug.LogWarning("Not enough instances of " + id.ToString());

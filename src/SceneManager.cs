@@ -451,18 +451,19 @@ public class SceneManager : Singleton<SceneManager>
         BKScene sceneScript = go.GetComponent<BKScene>();
         sceneScript.Activate();
         float maxX = sceneScript.maxX;
-        lastSceneX = startX;
         lastScene = go;
 
         startX += maxX;
+        lastSceneX = startX;
 
 		return go;
     }
 
     public void addExtraRestScenes()
     {
-        // Starts right after the last placed scene and chains two rest scenes.
-        float startX = lastSceneX + lastScene.GetComponent<BKScene>().maxX;
+        // Starts right after the last placed scene, whose end lastSceneX holds, and chains two
+        // rest scenes.
+        float startX = lastSceneX;
         addRestScenesWithPos(ref startX);
         addRestScenesWithPos(ref startX);
     }

@@ -12,9 +12,8 @@ public class SonicBoom : BKAchievement
 
 	private void checkAchievement(Stats type, int total, int increaseOrSetValue)
 	{
-		// Grabbing a turtle resets the streak. The achievement completes only on the first kill
-		// after count reaches the reference value, so with a reference of 3 it completes on the
-		// fourth kill.
+		// Grabbing a turtle resets the streak. The achievement completes on the kill that brings
+		// count to the reference value, so with a reference of 3 on the third kill.
 		switch (type)
 		{
 			case (Stats.GRABBED_TURTLES):
@@ -23,7 +22,7 @@ public class SonicBoom : BKAchievement
 			case (Stats.OBSTACLES_DESTROYED_BY_SONIC_BOOM):
 				if (count < referenceValue)
 					count++;
-				else
+				if (count >= referenceValue)
 					completeAchievement();
 				break;
 		}

@@ -17,7 +17,7 @@ public class BKAdManager : Singleton<BKAdManager>
         MAX
     }
     public static bool canShowAd = false;
-    private static bool adFetched = true;
+    private static bool adFetched = false;
     static bool _canShowAd = true;
 
     /// <summary>
@@ -167,6 +167,7 @@ public class BKAdManager : Singleton<BKAdManager>
     private static void waitForAd(){
         if (adFetched && canShowAd)
         {
+            adFetched = false;
             HZInterstitialAd.show("default");
             GameLogic.onGameFixedUpdate -= waitForAd;
         }

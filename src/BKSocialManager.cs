@@ -167,10 +167,10 @@ public class BKSocialManager : Singleton<BKSocialManager>
                 } 
             }
         }
-        else
+        else if (this.activeSocialManager != null)
         {
             // A null result (not authenticated) leaves currentScores null, so the next poll comes
-            // after another full wait.
+            // after another full wait. Polling starts once the game start has chosen the back end.
             if (this.currentWait <= 0)
             {
                 this.currentScores = this.activeSocialManager.getFriendScores(Constants.getRealServiceID(Constants.SERVICE_LEADERBOARD_DISTANCE_ID));

@@ -65,7 +65,7 @@ public class DragTweenPosition : TweenPosition
         {
             _Factor = Mathf.Clamp01(_Factor);
             Sample(_Factor, true);
-            if (duration == 0f || (_Factor == 1f && _AmountPerDelta > 0f) || (_Factor == 0f && _AmountPerDelta < 0f))
+            if (duration == 0f || (_Factor == 1f && amountPerDelta > 0f) || (_Factor == 0f && amountPerDelta < 0f))
                 enabled = false;
 
             // The static current guard stops a finish callback that moves this tween from sending

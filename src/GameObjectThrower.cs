@@ -65,7 +65,7 @@ public class GameObjectThrower : MonoBehaviour {
 			banana.waitInSeconds = waitInSeconds;
 			banana.resetPosition();
 			// Random tilt between -15 and 15 degrees; Next's upper bound is exclusive.
-			banana.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, new System.Random().Next(-15, 16)));
+			banana.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, ThreadSafeRandom.ThisThreadsRandom.Next(-15, 16)));
 			activeObjects.Add(banana);
 		}
 		else {
@@ -84,7 +84,7 @@ public class GameObjectThrower : MonoBehaviour {
 			heart.timeInSeconds = timeInSeconds;
 			heart.waitInSeconds = waitInSeconds;
 			heart.resetPosition();
-			heart.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, new System.Random().Next(-15, 16)));
+			heart.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, ThreadSafeRandom.ThisThreadsRandom.Next(-15, 16)));
 
 			activeObjects.Add(heart);
 		}

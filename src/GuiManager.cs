@@ -132,11 +132,13 @@ public class GuiManager : Singleton<GuiManager>
 			{
 				if (callbackFct != null)
 				{
-					callbackFct();
+					// Cleared first, so a transition the callback starts keeps its own callback.
+					CallbackType callback = callbackFct;
 					callbackFct = null;
 					_currentAnimator = null;
 					_menusBeingAnimated = false;
 					_callbackFromPause = false;
+					callback();
 				}
 			}
 		}

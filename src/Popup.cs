@@ -61,7 +61,7 @@ public class Popup : Singleton<Popup>
 
     public delegate void PopupDelegate();
 
-    private Queue<PopupConfig> popupQueue;
+    private Queue<PopupConfig> popupQueue = new Queue<PopupConfig>();
 
     private PopupConfig currentPopup;
 
@@ -86,11 +86,6 @@ public class Popup : Singleton<Popup>
     public UILabel CenteredLabel;
 
     public GameObject popupBG;
-
-    public void Start()
-    {
-        popupQueue = new Queue<PopupConfig>();
-    }
 
     public void resetContent()
     {

@@ -19,7 +19,7 @@ public class ResizeTextWhenIsNeeded : MonoBehaviour {
     void Update () {
         if(label != null)
         {
-            if (label.localSize.y > _limitSize && _fontSize >= _fontMinSize)
+            if (label.localSize.y > _limitSize && _fontSize > _fontMinSize)
             {
                 _fontSize--;
                 label.fontSize = _fontSize;

@@ -21,7 +21,7 @@ public class ThrowObject : MonoBehaviour
 			// value.
 			for (int i = 0; i < mission._rewardValue; i++)
 			{
-				System.Random random = new System.Random();
+				System.Random random = ThreadSafeRandom.ThisThreadsRandom;
 				Singleton<GuiFunctionality>.Instance.getBananaThrower().throwHeart(base.gameObject, num2, (float)random.Next(8, 15) / 100f, num3);
 				num3 += 0.33333334f / (float)mission._rewardValue;
 			}
@@ -35,7 +35,7 @@ public class ThrowObject : MonoBehaviour
 			float num6 = 0f;
 			for (int j = 0; j < num4; j++)
 			{
-				System.Random random2 = new System.Random();
+				System.Random random2 = ThreadSafeRandom.ThisThreadsRandom;
 				Singleton<GuiFunctionality>.Instance.getBananaThrower().throwBanana(base.gameObject, num5, (float)random2.Next(8, 15) / 100f, num6);
 				num6 += 0.33333334f / (float)num4;
 			}

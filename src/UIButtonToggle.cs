@@ -19,10 +19,11 @@ public class UIButtonToggle : UIButton
 		set
 		{
 			mToggle = value;
-			// Setting the value also updates the visuals immediately.
+			// Setting the value also updates the visuals immediately. The Pressed state shows the
+			// sprite of the flipped value (see OnClick), so a set value shows through Normal.
 			if (mToggle)
 			{
-				SetState(State.Pressed, true);
+				SetState(State.Normal, true);
 			}
 			else
 			{

@@ -11,7 +11,7 @@ public abstract class UnlockableIAP : IAP, Unlockable
 
     public void unlock()
     {
-        locked = true;
+        locked = false;
     }
 
     public bool isLocked()

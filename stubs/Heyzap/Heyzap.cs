@@ -14,9 +14,21 @@ public static class HZInterstitialAd
 {
 	public delegate void AdDisplayListener(string state, string tag);
 	static AdDisplayListener listener;
+	static string unheard;
 
-	public static void setDisplayListener(AdDisplayListener l) { listener = l; }
-	public static void fetch(string tag) { report("available", tag); }
+	/// <summary>A fetch made before any listener was set is reported to the first one, as a network's answer would come later.</summary>
+	public static void setDisplayListener(AdDisplayListener l)
+	{
+		listener = l;
+		if (unheard != null) report("available", unheard);
+		unheard = null;
+	}
+
+	public static void fetch(string tag)
+	{
+		if (listener == null) unheard = tag;
+		else report("available", tag);
+	}
 
 	public static void show(string tag)
 	{

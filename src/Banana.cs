@@ -71,7 +71,7 @@ public class Banana : Pickup
 			Vector2 mainCharacterPos = _mainChar.getPosition();
 			Vector2 direction = mainCharacterPos - _position;
 			// Aims 0.44 above the player's position, the same offset checkPick uses.
-			direction.y += 0.44f;
+			direction.y += Constants.GORRILA_CENTER_HEIGHT;
 			direction.Normalize();
 			
 			float diffX = mainCharacterPos.x - _position.x;

@@ -47,7 +47,7 @@ public class Bat : Obstacle
         // With the collider off, this hit registers only once.
         m_endingTime = 0.83f;
 
-        Singleton<GameLogic>.Instance.mainChar.slowHit(0.6f);
+        Singleton<GameLogic>.Instance.mainChar.slowHit(Constants.BATS_SLOW_FACTOR);
         Singleton<SoundManager>.Instance.playSound(_batHitSound, false);
         GameStats.addValue(Stats.COLLISION_WITH_BATS, 1);
     }

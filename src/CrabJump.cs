@@ -42,7 +42,7 @@ public class CrabJump : Obstacle
 		this.crabStatic.SetActive(true);
 		this.crabJump.SetActive(false);
 		this.collider2D.enabled = true;
-		this._verticalSpeed = 5.64f;
+		this._verticalSpeed = VERTICAL_SPEED;
 		this.avoided = false;
 		this.crabStatic.transform.localPosition = Vector3.zero;
 	}
@@ -116,7 +116,7 @@ public class CrabJump : Obstacle
 		this.crabStatic.transform.position = this._originalSandPos;
 		// Ends the rise at 1.3 above the start or when upward speed runs out; 5.64 under -12 peaks
 		// near 1.33.
-		if (this._cachedTransform.position.y - this._originalY > 1.3f || this._verticalSpeed <= 0f)
+		if (this._cachedTransform.position.y - this._originalY > CRAB_JUMP_HIGH || this._verticalSpeed <= 0f)
 		{
 			this._verticalSpeed = 0f;
 			this.onCrabUpdate -= new CrabJump.simpleDelegate(this.updateJump);
@@ -148,10 +148,10 @@ public class CrabJump : Obstacle
 
 	private void updatePos()
 	{
-		this._verticalSpeed += -12f * Globals.customDt;
+		this._verticalSpeed += _deltaVertical * Globals.customDt;
 		Vector3 position = this._cachedTransform.position;
 		position.y += this._verticalSpeed * Globals.customDt;
-		position.x += 0f * Globals.customDt;
+		position.x += _horizontalSpeed * Globals.customDt;
 		this._cachedTransform.position = position;
 	}
 

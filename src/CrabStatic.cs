@@ -35,7 +35,7 @@ public class CrabStatic : Obstacle
 		this.crabStatic.SetActive(true);
 		this.crabJump.SetActive(false);
 		this.collider2D.enabled = true;
-		this._verticalSpeed = 5.64f;
+		this._verticalSpeed = VERTICAL_SPEED;
 	}
 
 	public override void onInit()
@@ -81,7 +81,7 @@ public class CrabStatic : Obstacle
 	private void updateJump()
 	{
 		this.updatePos();
-		if (this._cachedTransform.position.y - this._originalY > 1.3f || this._verticalSpeed <= 0f)
+		if (this._cachedTransform.position.y - this._originalY > CRAB_JUMP_HIGH || this._verticalSpeed <= 0f)
 		{
 			this._verticalSpeed = 0f;
 			this.onCrabUpdate -= new CrabStatic.simpleDelegate(this.updateJump);
@@ -104,10 +104,10 @@ public class CrabStatic : Obstacle
 
 	private void updatePos()
 	{
-		this._verticalSpeed += -12f * Globals.customDt;
+		this._verticalSpeed += _deltaVertical * Globals.customDt;
 		Vector3 position = this._cachedTransform.position;
 		position.y += this._verticalSpeed * Globals.customDt;
-		position.x += 2.4f * Globals.customDt;
+		position.x += _horizontalSpeed * Globals.customDt;
 		this._cachedTransform.position = position;
 	}
 

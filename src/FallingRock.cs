@@ -34,7 +34,7 @@ public class FallingRock : Obstacle {
 	
 	private void startUpdate(float dt) {
 		// Scales the trigger distance by player speed, so faster runs drop rocks earlier.
-		float mainCharHorizontalVelocity = Singleton<GameLogic>.Instance.mainChar.getDesiredVelocity() / 8.7f;
+		float mainCharHorizontalVelocity = Singleton<GameLogic>.Instance.mainChar.getDesiredVelocity() / Constants.MAX_VELOCITY;
 
 		float triggerX = Singleton<BKCamera>.Instance.cameraCenterX + distanceToActivate * mainCharHorizontalVelocity;
 				

@@ -29,7 +29,7 @@ public class Giraffe : BKObject
         {
             // The character is lifted to 0.46 above the current floor offset before the forced
             // jump.
-            Singleton<GameLogic>.Instance.mainChar.forceMoveToHeight(Singleton<GameLogic>.Instance.currentYoffset + 0.46f);
+            Singleton<GameLogic>.Instance.mainChar.forceMoveToHeight(Singleton<GameLogic>.Instance.currentYoffset + Constants.GROUND_HEIGHT);
             Singleton<GameLogic>.Instance.mainChar.forceJump(1.6f, 1.6f);
             _animator.SetTrigger(GameLogic.HitHash);
             Singleton<FastSoundsManager>.Instance.playFastSound(FastSoundsManager.FastSounds.GiraffeBounce);

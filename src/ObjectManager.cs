@@ -96,7 +96,7 @@ public class ObjectManager : Singleton<ObjectManager>
         if (_bestDistanceSign && ProfileManager.getData(ProfileData.bestDistance) != 0)
         {
             //we need an X-position from the "dist" value.
-            float platformSize = (ProfileManager.getData(ProfileData.bestDistance) / 100.0f) * 23 * 2.0f;
+            float platformSize = (ProfileManager.getData(ProfileData.bestDistance) / 100.0f) * Constants.PIXELS_TO_METERS * 2.0f;
             // Uses the same world scale as the formula above, so a best distance of 100 puts the
             // sign at x = 1 * 23 * 2 = 46.
             float y = Singleton<GameLogic>.Instance.currentYoffset;

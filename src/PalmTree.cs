@@ -16,7 +16,7 @@ public class PalmTree : Platform {
 			// Snaps the player to the treetop before the bounce so the jump starts from a fixed
 			// height.
 			Singleton<GameLogic>.Instance.mainChar.forceMoveToHeight(collider2D.bounds.max.y);
-			Singleton<GameLogic>.Instance.mainChar.forceJump(1.3f, _screenLimit);
+			Singleton<GameLogic>.Instance.mainChar.forceJump(1.3f, 1.6f);
 			_animator.SetTrigger(GameLogic.ActionHash);
 			Singleton<FastSoundsManager>.Instance.playFastSound(FastSoundsManager.FastSounds.PalmTreeBounce);
 			GameStats.addValue(Stats.BOUNCES_TREETOP, 1);

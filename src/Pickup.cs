@@ -19,7 +19,7 @@ public class Pickup : BKObject
 		_mainChar = Singleton<GameLogic>.Instance.mainChar;
 		// The radius is widened by the 0.44 player offset and squared so it can be compared with
 		// sqrMagnitude.
-		distToCheckSqr = radius + 0.44f;
+		distToCheckSqr = radius + Constants.GORRILA_PICKUP_RADIUS;
 		distToCheckSqr *= distToCheckSqr;
 	}
 
@@ -64,7 +64,7 @@ public class Pickup : BKObject
 		Vector2 vecDiff = _mainChar.getPosition() - _position;
 		// Moves the reference point to the player's body, adjusted by this pickup's
 		// collisionHeight.
-		vecDiff.y += 0.44f - collisionHeight;
+		vecDiff.y += Constants.GORRILA_CENTER_HEIGHT - collisionHeight;
 		
 		if (vecDiff.sqrMagnitude <= distToCheckSqr)
 		{

@@ -35,7 +35,7 @@ public class PlatformBreakable : Platform
 		this._canFall = false;
 		this._velocity = new Vector2(0f, 0f);
 		// Units per second squared, downward.
-		this._gravity = -36f;
+		this._gravity = Constants.WORLD_GRAVITY;
 		this._renderer = base.GetComponent<SpriteRenderer>();
 		this._renderer.enabled = true;
 		this._mainChar = Singleton<GameLogic>.Instance.mainChar;
@@ -62,14 +62,14 @@ public class PlatformBreakable : Platform
 		{
 			if (this._initialPosition.x < Singleton<BKCamera>.Instance.cameraRight && this._mainChar.isTouchingPlatform())
 			{
-				Vector2 a = this._mainChar.getPosition() - this._initialPosition;
+				Vector2 offset = this._mainChar.getPosition() - this._initialPosition;
 				// 0.0625 is a squared distance, so the player must be within 0.25 units of the
 				// spawn point.
-				if (a.sqrMagnitude <= 0.0625f)
+				if (offset.sqrMagnitude <= DISTANCE_TO_FALL)
 				{
 					this._canFall = true;
 					// 0.14 s delay before the platform starts to drop.
-					this._fallTimer = 0.14f;
+					this._fallTimer = FALL_START_TIME;
 				}
 			}
 		}
@@ -79,7 +79,7 @@ public class PlatformBreakable : Platform
 			this._fallTimer -= customDt;
 			if (this._fallTimer <= 0f)
 			{
-				this._velocity.y = this._velocity.y + this._gravity * customDt;
+				this._velocity.y += this._gravity * customDt;
 				this._localPosition += this._velocity * customDt;
 				this._cachedTransform.localPosition = this._localPosition;
 				// Stops 0.3 above the current level bottom, hides the platform and plays a splash

@@ -32,16 +32,16 @@ public class Rope : Obstacle
 		if (this._swinging)
 		{
 			// Step shrinks toward ±65 degrees; at 0 degrees with dt 1/60 it is 10 degrees.
-			float num = this._direction * ((65f - Mathf.Abs(this._currentAng)) / 65f) * 600f * customDt;
-			float num2 = this._currentAng + num;
+			float step = this._direction * ((ROPE_ANGLE_LIMIT - Mathf.Abs(this._currentAng)) / ROPE_ANGLE_LIMIT) * 600f * customDt;
+			float nextAng = this._currentAng + step;
 			// Near the edge the step drops below 2, so the angle is clamped to ±60 and the
 			// direction flips.
-			if (Mathf.Abs(num2) >= 60f && Mathf.Abs(num) < 2f)
+			if (Mathf.Abs(nextAng) >= 60f && Mathf.Abs(step) < 2f)
 			{
-				num2 = this._direction * 60f;
+				nextAng = this._direction * 60f;
 				this._direction *= -1f;
 			}
-			this.setRopeAngle(num2);
+			this.setRopeAngle(nextAng);
 		}
 	}
 
@@ -50,9 +50,9 @@ public class Rope : Obstacle
 		this._currentAng = newAng;
 		base.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, newAng));
 		// Maps -65..65 degrees to frame position 0..1; -45 gives about 0.15.
-		float num = newAng / 130f + 0.5f;
-		this.spriteAnimatorRope.PlayFrameByPos(0, num);
-		return num;
+		float framePos = newAng / 130f + 0.5f;
+		this.spriteAnimatorRope.PlayFrameByPos(0, framePos);
+		return framePos;
 	}
 
 	public void jumpFromRope()

@@ -55,7 +55,7 @@ public class Squid : BKObject
 		if (!this.circleMovement)
 		{
 			// Non-circling squids are placed at a fixed height above the level bottom.
-			this._position.y = Singleton<GameLogic>.Instance.currentYoffset + 0.46f + 3.0500002f;
+			this._position.y = Singleton<GameLogic>.Instance.currentYoffset + Constants.GROUND_HEIGHT + 3.0500002f;
 			this._cachedTransform.position = this._position;
 		}
 		this._originalHeight = this._position.y;
@@ -72,8 +72,8 @@ public class Squid : BKObject
 
 	private void startUpdate(float dt)
 	{
-		float num = Singleton<GameLogic>.Instance.mainChar.getPosition().x + 9.6f;
-		if (this._position.x < num)
+		float activationX = Singleton<GameLogic>.Instance.mainChar.getPosition().x + Constants.SCREEN_WIDTH;
+		if (this._position.x < activationX)
 		{
 			if (this.circleMovement)
 			{
@@ -92,11 +92,11 @@ public class Squid : BKObject
 	private void activedNormalUpdate(float dt)
 	{
 		this._timer += dt;
-		float num = this._timer / 0.6f;
+		float phase = this._timer / SQUID_FREQUENCY;
 		// Period is 2π·0.6, about 3.77 s; swing is ±2.59 units.
-		this._position.y = this._originalHeight + Mathf.Sin(num) * 2.59f;
+		this._position.y = this._originalHeight + Mathf.Sin(phase) * 2.59f;
 		// Atan of the slope gives the tilt in degrees; minus 90 points the sprite along its path.
-		this.rotateTransform.rotation = Quaternion.Euler(new Vector3(0f, 0f, Mathf.Atan(Mathf.Cos(num)) * 57.29578f - 90f));
+		this.rotateTransform.rotation = Quaternion.Euler(new Vector3(0f, 0f, Mathf.Atan(Mathf.Cos(phase)) * Mathf.Rad2Deg - 90f));
 		this._position += this._velocity * dt;
 		this._cachedTransform.position = this._position;
 	}
@@ -107,23 +107,23 @@ public class Squid : BKObject
 		// Slows by 10% per 60th of a second, whatever the frame rate.
 		this._angularVelocity *= Mathf.Pow(0.9f, 60f * dt);
 		// Every 0.51 s a burst sets the spin back to 660 degrees per second.
-		if (this._timer >= 0.51f)
+		if (this._timer >= SQUID_ANIM_LENGTH)
 		{
 			this._timer = 0f;
 			this._angularVelocity = 660f;
 		}
 		this._currentAngle += this._angularVelocity * dt;
 		// Circle radius 0.8 around the start point.
-		Vector2 a = new Vector2(Mathf.Cos(0.017453292f * this._currentAngle), Mathf.Sin(0.017453292f * this._currentAngle)) * 0.8f;
+		Vector2 offset = new Vector2(Mathf.Cos(Mathf.Deg2Rad * this._currentAngle), Mathf.Sin(Mathf.Deg2Rad * this._currentAngle)) * SQUID_ROTATION_LENGTH;
 		this.rotateTransform.rotation = Quaternion.Euler(new Vector3(0f, 0f, this._currentAngle));
-		this._position = this._originalPosition + a;
+		this._position = this._originalPosition + offset;
 		this._cachedTransform.position = this._position;
 	}
 
 	private void deadUpdate(float dt)
 	{
 		this._timer += dt;
-		if (this._timer >= 3.33f)
+		if (this._timer >= SQUID_DEATH_TIME)
 		{
 			this.StoreIntoPool();
 		}
@@ -136,8 +136,7 @@ public class Squid : BKObject
 		if (this._canHitPlayer && other.gameObject.CompareTag("Player"))
 		{
 			// A true result releases the squid at once; otherwise it drifts away after inking.
-			bool flag = Singleton<GameLogic>.Instance.mainChar.hitWaterSquid(this._position);
-			if (flag)
+			if (Singleton<GameLogic>.Instance.mainChar.hitWaterSquid(this._position))
 			{
 				Singleton<ParticleManager>.Instance.releaseSquid(this._position);
 				this.StoreIntoPool();
@@ -165,11 +164,11 @@ public class Squid : BKObject
 
 	private void onTurtleEnd()
 	{
-		float x = Singleton<BKCamera>.Instance.cameraTransform.position.x;
-		float x2 = Singleton<BKCamera>.Instance.cameraBounds.extents.x;
-		float num = x - x2;
-		float num2 = x + x2;
-		if (this._position.x > num && this._position.x < num2)
+		float cameraCenterX = Singleton<BKCamera>.Instance.cameraTransform.position.x;
+		float cameraExtendsX = Singleton<BKCamera>.Instance.cameraBounds.extents.x;
+		float leftLimit = cameraCenterX - cameraExtendsX;
+		float rightLimit = cameraCenterX + cameraExtendsX;
+		if (this._position.x > leftLimit && this._position.x < rightLimit)
 		{
 			Singleton<ParticleManager>.Instance.releaseSquid(this._position);
 		}

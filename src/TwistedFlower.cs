@@ -27,7 +27,7 @@ public class TwistedFlower : BKObject
 	public override void onInit()
 	{
 		// World y is fixed at -2.6 whatever the parent's height.
-		this._cachedTransform.position = new Vector3(this._cachedTransform.localPosition.x, -2.6f);
+		this._cachedTransform.position = new Vector3(this._cachedTransform.localPosition.x, FLOWER_HEIGHT);
 	}
 
 	private void onCollision(Collider2D collider)

@@ -280,7 +280,7 @@ public class WaterCrocodile : Singleton<WaterCrocodile> {
         // slow it less.
         if (meters >= 2000f)
         {
-			reduction = CROCODILE_OFFSCREEN_ACCELERATION;
+			reduction = 0.9f;
         }else if(meters >= 1000f){
 			reduction = 0.7f;
 		}else{

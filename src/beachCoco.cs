@@ -38,8 +38,8 @@ public class beachCoco : Obstacle
 
 	private void startUpdate( float dt )
 	{
-        // Speed is taken relative to 8.7, so faster runs trigger the fall earlier.
-        float playerVelocity = Singleton<GameLogic>.Instance.mainChar.getDesiredVelocity() / 8.7f;
+        // Speed is taken relative to the top speed, so faster runs trigger the fall earlier.
+        float playerVelocity = Singleton<GameLogic>.Instance.mainChar.getDesiredVelocity() / Constants.MAX_VELOCITY;
 		float distToActivate = Singleton<BKCamera>.Instance.cameraCenterX + distanceToActivate*playerVelocity;
         // The fall starts no later than the moment the coconut reaches the right edge of the
         // camera.

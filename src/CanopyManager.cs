@@ -108,14 +108,14 @@ public class CanopyManager : Singleton<CanopyManager> {
 		if(!lastIsStartingPole) {
 			// aqui va la parte en la que verificamos si ya existe un poste ahi.
 			for(int i = 0; i < _poles.Count; i++) {
-				float height = _poles[i].transform.position.x;			
-				float dis = Mathf.Abs(position.x - height);
+				float poleX = _poles[i].transform.position.x;			
+				float dis = Mathf.Abs(position.x - poleX);
 				if(dis < 1) { // 1 M menos no colocamos otro poste
 					return;
 				}
 			}
 		}
-		BKObject _pole = PoolManager.Instance.spawnObject(BKId.CANOPY_POLE_VISUAL, position) as BKObject;
+		BKObject _pole = PoolManager.Instance.spawnObject(BKId.CANOPY_POLE_VISUAL, position);
 		_pole.transform.parent = transform;
 		_poles.Add(_pole);
 		lastIsStartingPole = isStartPole;
@@ -125,8 +125,7 @@ public class CanopyManager : Singleton<CanopyManager> {
 		// Ropes are stored with start.x <= end.x, which the range checks against startPoint and
 		// endPoint rely on.
 		if(end.x < start.x) { //flip positions.
-			Vector2 flip = new Vector2();
-			flip = start;
+			Vector2 flip = start;
 			start = end;
 			end = flip;
 		}
@@ -431,8 +430,7 @@ public class CanopyManager : Singleton<CanopyManager> {
 	}
 	
 	private void addStartPole() {
-		// Starting poles are 6 units apart, the same as DISTANCE_BETWEEN_POLES.
-		float position = lastStartPolePosition+6;
+		float position = lastStartPolePosition+DISTANCE_BETWEEN_POLES;
 		addPole(new Vector2(position,startPoleHeight),true);
 		Vector2 ropeStart = new Vector2(lastStartPolePosition,startRopeHeight);
 		Vector2 ropeEnd = new Vector2(position, startRopeHeight);

@@ -16,7 +16,7 @@ public class CreatePalmTrees : MonoBehaviour
 			// Offsets are relative to this object, and z is forced to 0.
 			var pos = position + treePositions[i];
 			// The pool must return a PalmTree for this id, or the cast throws.
-			var obj = (BKObject) PoolManager.Instance.spawnObject(BKId.PALM_TREE, new Vector3(pos.x, pos.y, 0), true);
+			var obj = PoolManager.Instance.spawnObject(BKId.PALM_TREE, new Vector3(pos.x, pos.y, 0), true);
 			((PalmTree)obj).canFall = false;
 		}
 	}

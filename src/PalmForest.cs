@@ -27,9 +27,9 @@ public class PalmForest : MonoBehaviour
 	/// Each entry is (pieces in the forest, camera widths until the next spawn); spawning cycles
 	/// through them in order.
 	/// </summary>
-	Vector2 a = new Vector2(15, 8),
-			b = new Vector2(10, 10),
-			c = new Vector2(5, 15); 
+	Vector2 _longForest = new Vector2(15, 8),
+			_mediumForest = new Vector2(10, 10),
+			_shortForest = new Vector2(5, 15); 
 
 	List<GameObject> _activeSOs = new List<GameObject>(); // active scrolling objects (left piece, center pieces, lianas, right piece)
 	int _currentFreq;
@@ -38,9 +38,9 @@ public class PalmForest : MonoBehaviour
 
 	void Awake()
 	{
-		_freq.Add(a);
-		_freq.Add(b);
-		_freq.Add(c);
+		_freq.Add(_longForest);
+		_freq.Add(_mediumForest);
+		_freq.Add(_shortForest);
 	}
 
 	//--------------------------------------------------

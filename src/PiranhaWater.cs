@@ -75,8 +75,8 @@ public class PiranhaWater : BKObject
 		// first offset.
 		this._position = new Vector2(this._cachedTransform.position.x, this._cachedTransform.position.y);
 		this._originalHeight = this._position.y;
-		float num = Mathf.Sin(this._timer / this._frequency) * this._amplitude;
-		this._position.y = this._originalHeight + num;
+		float yOffset = Mathf.Sin(this._timer / this._frequency) * this._amplitude;
+		this._position.y = this._originalHeight + yOffset;
 		this._cachedTransform.position = this._position;
 		// Subscribed here and removed in onStore; both must stay paired or a pooled piranha gets
 		// the event twice.
@@ -119,16 +119,16 @@ public class PiranhaWater : BKObject
 	private void activedDefaultUpdate(float dt)
 	{
 		this._timer += dt;
-		float x = Singleton<GameLogic>.Instance.mainChar.getPosition().x;
+		float charX = Singleton<GameLogic>.Instance.mainChar.getPosition().x;
 		// Plays the bite animation once, within 5 units ahead of the player; _bitting guards
 		// against restarting it each frame.
-		if (!this._bitting && this._position.x - x <= 5f)
+		if (!this._bitting && this._position.x - charX <= 5f)
 		{
 			this.spriteAnimator.Play(2, true, UnityEngine.Random.Range(0, 16));
 			this._bitting = true;
 		}
-		float num = Mathf.Sin(this._timer / this._frequency) * this._amplitude;
-		this._position.y = this._originalHeight + num;
+		float yOffset = Mathf.Sin(this._timer / this._frequency) * this._amplitude;
+		this._position.y = this._originalHeight + yOffset;
 		this._cachedTransform.position = this._position;
 	}
 
@@ -137,11 +137,11 @@ public class PiranhaWater : BKObject
 		this._timer += dt;
 		if (!this._bitting)
 		{
-			float x = Singleton<GameLogic>.Instance.mainChar.getPosition().x;
+			float charX = Singleton<GameLogic>.Instance.mainChar.getPosition().x;
 			// Swims 2.4 faster than the player's desired speed until it is more than 4 units
 			// ahead.
 			this._velocity.x = Singleton<GameLogic>.Instance.mainChar.getDesiredVelocity() + 2.4f;
-			if (this._position.x - x > 4f)
+			if (this._position.x - charX > 4f)
 			{
 				this._bitting = true;
 				// Then it falls back: 1.8 slower for 0.5 s, and 5.4 slower after that, so it
@@ -165,8 +165,8 @@ public class PiranhaWater : BKObject
 				this._velocity.x = Singleton<GameLogic>.Instance.mainChar.getDesiredVelocity() - 1.8f;
 			}
 		}
-		float num = Mathf.Sin(this._timer / this._frequency) * this._amplitude;
-		this._position.y = this._originalHeight + num;
+		float yOffset = Mathf.Sin(this._timer / this._frequency) * this._amplitude;
+		this._position.y = this._originalHeight + yOffset;
 		// Velocity only changes x; y is set from the sine each frame, so the velocity's y never
 		// builds up.
 		this._position += this._velocity * dt;
@@ -193,12 +193,12 @@ public class PiranhaWater : BKObject
 
 	private void onTurtleEnd()
 	{
-		float x = Singleton<BKCamera>.Instance.cameraTransform.position.x;
-		float x2 = Singleton<BKCamera>.Instance.cameraBounds.extents.x;
-		float num = x - x2;
-		float num2 = x + x2;
+		float cameraCenterX = Singleton<BKCamera>.Instance.cameraTransform.position.x;
+		float cameraExtendsX = Singleton<BKCamera>.Instance.cameraBounds.extents.x;
+		float leftLimit = cameraCenterX - cameraExtendsX;
+		float rightLimit = cameraCenterX + cameraExtendsX;
 		// Dead-piranha effect only when on screen and not still hidden behind.
-		if (this._position.x > num && this._position.x < num2 && !this._inBackground)
+		if (this._position.x > leftLimit && this._position.x < rightLimit && !this._inBackground)
 		{
 			Singleton<ParticleManager>.Instance.addDeadPiranha(this._position);
 		}

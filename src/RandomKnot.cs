@@ -19,7 +19,7 @@ public class RandomKnot : MonoBehaviour
 		
 		for(int i = 0; i < knots.Length; ++i)
 		{
-			knots[i].SetActive( i == randomIndex ? true : false);
+			knots[i].SetActive( i == randomIndex );
 		} 
 	}
 }

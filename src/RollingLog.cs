@@ -39,15 +39,15 @@ public class RollingLog : Obstacle
 	{
 		float customDt = Globals.customDt;
 		// Example: camera centre 10 and 5.52 gives activation for x below 15.52.
-		float num = Singleton<BKCamera>.Instance.cameraCenterX + this.distanceToActivate;
-		if (this._position.x < num)
+		float activationX = Singleton<BKCamera>.Instance.cameraCenterX + this.distanceToActivate;
+		if (this._position.x < activationX)
 		{
 			if (this._rotate)
 			{
 				// Spins 180 degrees per second while active.
 				this._cachedRotateTransform.Rotate(new Vector3(0f, 0f, 180f * customDt));
 			}
-			this._velocity.y = this._velocity.y + this._gravity * customDt;
+			this._velocity.y += this._gravity * customDt;
 			this._position += this._velocity * customDt;
 			this._cachedTransform.position = this._position;
 			// Called every active frame, so doShake and the rolling sound are started again each

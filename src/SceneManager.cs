@@ -500,7 +500,7 @@ public class SceneManager : Singleton<SceneManager>
 					posX = Mathf.Max(posX, Singleton<BKCamera>.Instance.cameraRight + 0.4f);
 
                     Vector3 pos = new Vector3(posX, Singleton<GameLogic>.Instance.currentYoffset + Singleton<GameLogic>.Instance.activeArea.getAnimalHeight(), 0.0f);
-                    BKObject obj = PoolManager.Instance.spawnObject(Singleton<GameLogic>.Instance.activeArea.animal, pos);
+                    PoolManager.Instance.spawnObject(Singleton<GameLogic>.Instance.activeArea.animal, pos);
 
 					animalAppears = true;
 				}

@@ -63,11 +63,11 @@ public class SpawnManager : Singleton<SpawnManager>
         {
             spawnPiece temp = waitingList[i];
             float tempHalfSize = temp.halfsize;
-            // Despite the name this is the object's left edge, so a piece spawns as soon as any
-            // part of it reaches the camera's right edge.
-            float objectRight = temp.pos.x - tempHalfSize;
+            // The object's left edge, so a piece spawns as soon as any part of it reaches the
+            // camera's right edge.
+            float objectLeft = temp.pos.x - tempHalfSize;
 
-            if (objectRight <= cameraRight)
+            if (objectLeft <= cameraRight)
             {
                 PoolManager.Instance.spawnObjectUsingOffset(temp.bkId, temp.pos, ref activeList);
                 waitingList.RemoveAt(i);
@@ -84,9 +84,9 @@ public class SpawnManager : Singleton<SpawnManager>
         {
             spawnPlatform temp = this.platformWaitingList[i];
             float tempHalfSize = temp.halfsize;
-            float objectRight = temp.pos.x - tempHalfSize;
+            float objectLeft = temp.pos.x - tempHalfSize;
 
-            if (objectRight <= cameraRight)
+            if (objectLeft <= cameraRight)
             {
                 GameObject instance = PoolManager.Instance.spawnPlatform(temp.bkId, temp.area);
                 
@@ -110,9 +110,9 @@ public class SpawnManager : Singleton<SpawnManager>
         {
             BKObject obj = activeList[i];
             float tempHalfSize = obj.halfSize;
-            // This is the object's right edge; it is stored only once it is fully past a margin
-            // 0.3 units left of the camera.
-            float objectLeft = obj._cachedTransform.position.x + tempHalfSize;
+            // The object's right edge; it is stored only once it is fully past a margin 0.3 units
+            // left of the camera.
+            float objectRight = obj._cachedTransform.position.x + tempHalfSize;
 
             if (obj is Pickup)
             {
@@ -123,7 +123,7 @@ public class SpawnManager : Singleton<SpawnManager>
                 (obj as PlatformBreakable).updateBreakable();
             }
             
-            if (objectLeft < cameraLeft)
+            if (objectRight < cameraLeft)
             {
                 obj.onStore();
                 PoolManager.Instance.store(obj.gameObject);

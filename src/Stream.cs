@@ -12,8 +12,7 @@ public class Stream : BKObject
 	public override void reset()
 	{
 		base.reset();
-		BoxCollider2D boxCollider2D = base.GetComponent<BoxCollider2D>();
-		boxCollider2D.enabled = true;
+		GetComponent<BoxCollider2D>().enabled = true;
 		this._collided = false;
 	}
 
@@ -28,8 +27,7 @@ public class Stream : BKObject
 			// off.
 			if (Singleton<GameLogic>.Instance.mainChar.hitStream(base.transform.position.x, base.transform.position.y))
 			{
-				BoxCollider2D boxCollider2D = base.GetComponent<BoxCollider2D>();
-				boxCollider2D.enabled = false;
+				GetComponent<BoxCollider2D>().enabled = false;
 				GameStats.addValue(Stats.GRABBED_STREAMS, 1);
 				if (Singleton<GameLogic>.Instance.mainChar.hasPiranaActive())
 				{

@@ -79,7 +79,7 @@ public class TreasureChest : Pickup
 			float xValue = -mid + distance * i;
 			
 			// Integer split, so 100 over 5 gives 20 each.
-			Singleton<ObjectManager>.Instance.onPickBanana( _cachedTransform.position + new Vector3(xValue,0,0), (int)(bananaValue/totalBananas), true);
+			Singleton<ObjectManager>.Instance.onPickBanana( _cachedTransform.position + new Vector3(xValue,0,0), bananaValue/totalBananas, true);
 		}
 
 		openSpriteRenderer.enabled = true;

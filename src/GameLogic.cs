@@ -305,7 +305,7 @@ public class GameLogic : Singleton<GameLogic> {
         	int prevMeters = (int)meters;
         	// Converts horizontal travel this frame into meters with a fixed scale of 100/23/2.
         	// For example, 4.6 units gives 10 meters.
-        	meters += speed.x*100/23/2;
+        	meters += speed.x*100/Constants.PIXELS_TO_METERS/2;
         	int newMeters = (int)meters;
 
         	if(prevMeters != newMeters){

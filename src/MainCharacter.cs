@@ -503,7 +503,7 @@ public class MainCharacter : MonoBehaviour
        		// Land on top only when the platform's top edge is less than 0.4 units above the
        		// player's feet. A taller overlap is treated as a side touch and ignored, so the
        		// character is not snapped up onto a ledge it ran into.
-       		if(collider.bounds.max.y - playerCollider.bounds.min.y < 0.4f ) {
+       		if(collider.bounds.max.y - playerCollider.bounds.min.y < Constants.PLATFORM_COLLISION_THRESHOLD ) {
 				bool breakable = collider.gameObject.CompareTag("BreakablePlatform");
 				bool valid = _moveController.hitPlatform (collider.bounds.max.y, true, breakable);
 			
@@ -697,7 +697,7 @@ public class MainCharacter : MonoBehaviour
 					} else {
 						//kill the gorilla (if no extra lives)
 						
-						bool shouldSave = _extraLives > 0? true : false;
+						bool shouldSave = _extraLives > 0;
 						obstacle.onPlayerHit(shouldSave);
 						
 						if(!shouldSave) {
@@ -711,7 +711,7 @@ public class MainCharacter : MonoBehaviour
 				}
 				else 
 				{
-					bool shouldSave = _extraLives > 0? true : false;
+					bool shouldSave = _extraLives > 0;
 					obstacle.onPlayerHit(shouldSave);
 					
 					// The obstacle counts as eliminated when it could not kill, or when an extra
@@ -1127,7 +1127,7 @@ public class MainCharacter : MonoBehaviour
 		if(_playerState == PlayerState.Water || _playerState == PlayerState.Turtle) {
 			_bubblesTimer -= dt;
 			if(_bubblesTimer <= 0) {
-				_bubblesTimer = 2.5f + 0;
+				_bubblesTimer = Constants.BUBBLE_TIME;
 				
 				Vector3 pos = new Vector3 (0f, .25f, 0f);
 				
@@ -1139,7 +1139,7 @@ public class MainCharacter : MonoBehaviour
 			if(_moveController.getVelocity().x > _moveController.getDesiredVelocity()) {
 				_bubblesRushTimer -= dt;
 				if(_bubblesRushTimer <= 0) {
-					_bubblesRushTimer = 1f;
+					_bubblesRushTimer = Constants.BUBBLE_TIME_RUSH;
 				
 					Vector3 pos2 = new Vector3 (0f, .25f, 0f);
 				

@@ -133,12 +133,12 @@ public class MoveController
     public MoveController(Transform playerTransform)
     {
         _cachedTransform = playerTransform;
-        _desiredHorizontalVelocity = 4.2f;
+        _desiredHorizontalVelocity = Constants.INITIAL_VELOCITY;
         _position = new Vector2(_cachedTransform.position.x, _cachedTransform.position.y);
         _velocity = new Vector2(_desiredHorizontalVelocity, 0);
         _impulse = new Vector2(0,0);
-        _gravity = -36f;
-        _groundHeight = Singleton<GameLogic>.Instance.currentYoffset + 0.46f;
+        _gravity = Constants.WORLD_GRAVITY;
+        _groundHeight = Singleton<GameLogic>.Instance.currentYoffset + Constants.GROUND_HEIGHT;
 
         JumpTriggerHash = Animator.StringToHash("JumpTrigger");
         FallFlagHash = Animator.StringToHash("FallFlag");
@@ -198,8 +198,8 @@ public class MoveController
         onDeathByWater = deathByWaterDefault;
 
         _isTouchingPlatformTimer = 0f;
-		_gravity = -36f;
-        _jumpStrength = 10.8f;
+		_gravity = Constants.WORLD_GRAVITY;
+        _jumpStrength = Constants.JUMP_STRENGTH;
         _state = PlayerStates.Run;
         _animator = animator;
         MoveController.onInput(true);
@@ -219,8 +219,8 @@ public class MoveController
         onStartDash = empty;
         onDeathByWater = deathByWaterAnimal;
 		
-		_gravity = -36f;
-        _jumpStrength = 10.8f;
+		_gravity = Constants.WORLD_GRAVITY;
+        _jumpStrength = Constants.JUMP_STRENGTH;
         _state = PlayerStates.Run;
         _animator = animator;
         MoveController.onInput(true);
@@ -239,10 +239,10 @@ public class MoveController
         onStartDash = empty;
         onDeathByWater = deathByWaterAnimal;
 		
-		_gravity = -14.4f;
+		_gravity = Constants.TOUCAN_GRAVITY;
         _velocity.y = 0;
-        _impulse.y = 2.4f;
-        _jumpStrength = 5.76f;
+        _impulse.y = Constants.TOUCAN_INITIAL_IMPULSE;
+        _jumpStrength = Constants.TOUCAN_JUMP_STRENGTH;
         _state = PlayerStates.Fly;
         _animator = animator; 
         _currentUpperLimit = SCREEN_HEIGHT_LIMIT_TOUCAN;
@@ -266,8 +266,8 @@ public class MoveController
         onStartDash = empty;
         onDeathByWater = empty;
 		
-		_gravity = -36f * 0.24f;
-        _jumpStrength = 10.8f;
+		_gravity = Constants.WORLD_GRAVITY * 0.24f;
+        _jumpStrength = Constants.JUMP_STRENGTH;
         _state = PlayerStates.Swim;
         _currentUpperLimit = SCREEN_HEIGHT_LIMIT_WATER;
 		_animator = animator;
@@ -291,13 +291,13 @@ public class MoveController
         onStartDash = empty;
         onDeathByWater = empty;
 		
-		_gravity = -36f * 0.24f;
-        _jumpStrength = 10.8f;
+		_gravity = Constants.WORLD_GRAVITY * 0.24f;
+        _jumpStrength = Constants.JUMP_STRENGTH;
         _state = PlayerStates.Swim;
         _currentUpperLimit = SCREEN_HEIGHT_LIMIT_WATER;
 		_animator = animator;
         _turtleState = TurtleState.state0;
-        _turtleStateTimer = 5;
+        _turtleStateTimer = Constants.TURTLE_CONTROL_TIME;
         _turtleFrightenedMode = false;
         MoveController.onInput(true);
     }
@@ -317,9 +317,9 @@ public class MoveController
         onStartDash = empty;
         onDeathByWater = deathByWaterAnimal;
 		
-		_gravity = -36f;
+		_gravity = Constants.WORLD_GRAVITY;
         _isFalling = true;
-        _jumpStrength = 10.8f;
+        _jumpStrength = Constants.JUMP_STRENGTH;
 		_animator = animator;
         MoveController.onInput(true);
     }
@@ -448,7 +448,7 @@ public class MoveController
         // The player counts as in water or lava only while falling and more than 0.5 below ground.
         // The handler fires only on the second such frame in a row, which gives one frame's grace.
         // Any frame outside that range resets the count.
-        if (_isFalling && _position.y < _groundHeight - 0.5f)
+        if (_isFalling && _position.y < _groundHeight + Constants.GROUND_WATER_DISTANCE)
         {
             _framesInWater++;
             if (_framesInWater > 1)
@@ -469,10 +469,10 @@ public class MoveController
         
         _cachedTransform.position = _position;
         _isTouchingPlatformTimer -= dt;
-        // The platform tier is an integer count of 1.22-unit steps above ground. ROPE_TIMER (0.1)
-        // is reused here as a small upward bias. Example: y = ground + 1.15 gives (1.15 + 0.1) /
-        // 1.22 = 1.02, so tier 1.
-        _currentPlatformHeight = (int) ((_position.y + ROPE_TIMER - _groundHeight) / 1.22f);
+        // The platform tier is an integer count of 1.22-unit steps above ground, with the 0.1
+        // running-platform threshold as a small upward bias. Example: y = ground + 1.15 gives
+        // (1.15 + 0.1) / 1.22 = 1.02, so tier 1.
+        _currentPlatformHeight = (int) ((_position.y + Constants.RUNNING_PLATFORM_COLLISION_THRESHOLD - _groundHeight) / Constants.PLATFORM_SEPARATION);
         return true;
     }
 
@@ -480,8 +480,8 @@ public class MoveController
     {
         // The run speed rises by 0.036 per second up to a cap of 8.7. Starting from 4.2, it
         // reaches the cap after (8.7 - 4.2) / 0.036 = 125 seconds.
-        _desiredHorizontalVelocity += 0.036f * dt;
-        _desiredHorizontalVelocity = Mathf.Min(_desiredHorizontalVelocity, 8.7f);
+        _desiredHorizontalVelocity += Constants.HORIZONTAL_ACCELERATION * dt;
+        _desiredHorizontalVelocity = Mathf.Min(_desiredHorizontalVelocity, Constants.MAX_VELOCITY);
 
         float diffX = _desiredHorizontalVelocity - _velocity.x;
         // Eases the actual speed toward the target at 3x the gap per second, and snaps to it
@@ -626,7 +626,7 @@ public class MoveController
         _animator.SetTrigger(JumpTriggerHash);
         _animator.SetBool(GlideFlagHash,false);
         _animator.SetBool(OnAirFlagHash, true);
-        _gravity = -36f;
+        _gravity = Constants.WORLD_GRAVITY;
         Singleton<CanopyManager>.Instance.loseRope(true, false);
 
         _snakeRandomAnim = (_snakeRandomAnim + UnityEngine.Random.Range(1, 3))%3;
@@ -679,7 +679,7 @@ public class MoveController
     {
         _animator.SetBool(OnAirFlagHash, true);
         setGliding(false);
-        _gravity = -36f;
+        _gravity = Constants.WORLD_GRAVITY;
         Singleton<CanopyManager>.Instance.loseRope(true, true);
 
         _snakeRandomAnim = (_snakeRandomAnim + UnityEngine.Random.Range(1, 3))%3;
@@ -772,7 +772,7 @@ public class MoveController
             // Gravity is restored only in airborne states. Other states, such as Rope or Tackle,
             // keep their own gravity.
             if(_state == PlayerStates.Jump || _state == PlayerStates.FastFall)
-            {_gravity = -36f;}
+            {_gravity = Constants.WORLD_GRAVITY;}
             if(onEndGlide != null){onEndGlide();}
         }
     }
@@ -797,10 +797,10 @@ public class MoveController
         }
 
         // A fast fall on land needs about 0.779 above ground, so it is refused near the floor.
-        if(_position.y >= _groundHeight + 0.779f)
+        if(_position.y >= _groundHeight + Constants.FAST_FALL_MIN_HEIGHT)
         {
             if(_state == PlayerStates.Rope){jumpFromRope();}
-            _gravity = -36f;
+            _gravity = Constants.WORLD_GRAVITY;
 
             _state = PlayerStates.FastFall;
             _impulse.y = -0.2f * 60;
@@ -831,7 +831,7 @@ public class MoveController
 
         Singleton<SoundManager>.Instance.playSound(Singleton<GameLogic>.Instance.mainChar._powerDash, false);
         Singleton<GuiFunctionality>.Instance.activatePowerDash();
-        _tackleTimer = 0.67f;
+        _tackleTimer = Constants.TACKLE_TIME;
         if(_state == PlayerStates.Rope)
         {
             endRope();
@@ -849,7 +849,7 @@ public class MoveController
             _ropeTimer = 0;
             return false;
         }
-        _tackleStartTimer = 0.31f;
+        _tackleStartTimer = Constants.TACKLE_START_TIME;
         _animator.SetBool(TackleFlagHash,true);
         _animator.SetTrigger(StartTackleTriggerHash);
         _gravity = 0;
@@ -857,11 +857,11 @@ public class MoveController
         // Reads the slot two writes back. With FRAMES_TO_SAVE = 3 and _lastFramePosition = 1 this
         // is (3 + 1 - 2) % 3 = 2. Adding FRAMES_TO_SAVE keeps the operand non-negative, because C#
         // % keeps the sign of the left side. The dash then starts from that earlier height.
-        int tmp = (FRAMES_TO_SAVE + _lastFramePosition - 2)%FRAMES_TO_SAVE;
-        _position.y = _lastHeight[tmp];
+        int earlierFrame = (FRAMES_TO_SAVE + _lastFramePosition - 2)%FRAMES_TO_SAVE;
+        _position.y = _lastHeight[earlierFrame];
         _velocity.y = 0;
         _isFalling = false;
-        _tackleVelocityFactor = 3f;
+        _tackleVelocityFactor = Constants.TACKLE_VELOCITY_FACTOR;
         onUpdateVelocity += updateTackle;
         _defaultTackle = true;
         GameStats.addValue(Stats.USED_POWER_DASHES, 1);
@@ -874,8 +874,8 @@ public class MoveController
         if(_defaultTackle)
         {
             _animator.SetBool(TackleFlagHash,false);
-            _gravity = -36f;
-            _tackleExtraTimer = 0.2f;
+            _gravity = Constants.WORLD_GRAVITY;
+            _tackleExtraTimer = Constants.TACKLE_EXTRA_TIME;
             _state = PlayerStates.Jump;
             _tackleTimer = 0;
             onUpdateVelocity -= updateTackle;
@@ -897,11 +897,11 @@ public class MoveController
 
         if(canIgnore && _fastFallPlatformHeight > 0)
         {
-            // Uses the same 1.22 tier size as update(), with a 0.4 bias. Platforms at or above the
-            // tier where the fast fall began are passed through, so the player drops to a lower
-            // tier. _fastFallPlatformHeight is 0 when no fast fall is pending, which disables this
-            // check.
-            int hitHeight = (int) ((_position.y + 0.4f - _groundHeight) / 1.22f);
+            // Uses the same 1.22 tier size as update(), with the 0.4 platform threshold as bias.
+            // Platforms at or above the tier where the fast fall began are passed through, so the
+            // player drops to a lower tier. _fastFallPlatformHeight is 0 when no fast fall is
+            // pending, which disables this check.
+            int hitHeight = (int) ((_position.y + Constants.PLATFORM_COLLISION_THRESHOLD - _groundHeight) / Constants.PLATFORM_SEPARATION);
             if(_fastFallPlatformHeight <= hitHeight)
             {return false;}
         }
@@ -922,7 +922,7 @@ public class MoveController
                 // This short contact window is refreshed on each hit. When it expires while
                 // running, update() switches to Jump and calls onStartFall, so walking off an edge
                 // starts a fall.
-                _isTouchingPlatformTimer = 0.05f;
+                _isTouchingPlatformTimer = Constants.TOUCHING_PLATFORM_MIN_TIME;
                 if(_isJumpingToSafety) 
                 {
                     _isJumpingToSafety = false;
@@ -947,13 +947,12 @@ public class MoveController
         if(_state == PlayerStates.Run)
         {
             float dist = Mathf.Abs(height - _position.y);
-            // ROPE_TIMER (0.1) doubles as the snap tolerance here. A running player within 0.1 of
-            // the platform top is glued to it.
-            if(dist < ROPE_TIMER)
+            // A running player within 0.1 of the platform top is glued to it.
+            if(dist < Constants.RUNNING_PLATFORM_COLLISION_THRESHOLD)
             {
                 _position.y = height;
                 _velocity.y = 0;
-                _isTouchingPlatformTimer = 0.05f;
+                _isTouchingPlatformTimer = Constants.TOUCHING_PLATFORM_MIN_TIME;
                 return true;
             }
         }
@@ -998,7 +997,7 @@ public class MoveController
         //This checks if the dash power has ended
         if(_tackleTimer > 0)
         {
-            Singleton<GuiFunctionality>.Instance._tackleProgressBar.value = _tackleTimer / 0.67f;
+            Singleton<GuiFunctionality>.Instance._tackleProgressBar.value = _tackleTimer / Constants.TACKLE_TIME;
             Singleton<GuiFunctionality>.Instance._tackleProgressBarRed.value = Singleton<GuiFunctionality>.Instance._tackleProgressBar.value;
         }
         else
@@ -1014,7 +1013,7 @@ public class MoveController
         //This checks if the dash power has ended
         if (_tackleTimer > 0)
         {
-            Singleton<GuiFunctionality>.Instance._tackleProgressBar.value = _tackleTimer / 0.67f;
+            Singleton<GuiFunctionality>.Instance._tackleProgressBar.value = _tackleTimer / Constants.TACKLE_TIME;
             Singleton<GuiFunctionality>.Instance._tackleProgressBarRed.value = Singleton<GuiFunctionality>.Instance._tackleProgressBar.value;
 
 
@@ -1087,7 +1086,7 @@ public class MoveController
     void endFallDefault(bool isBreakablePlatform)
     {
         _animator.SetBool(FallFlagHash, false);
-        if(_velocity.y <= -11.4f)
+        if(_velocity.y <= Constants.ROLL_ON_FALL_VELOCITY)
         {
             Singleton<BKCamera>.Instance.doShake(0.5f, 2f/15f);
             _animator.SetTrigger(FastFallTriggerHash);
@@ -1131,7 +1130,7 @@ public class MoveController
         }
         _velocity.y = 0;
         normalJump(7.2f);
-        _gravity = -36f;
+        _gravity = Constants.WORLD_GRAVITY;
 
         onStartFall = empty;
         onEndFall = endFallTrip;
@@ -1244,12 +1243,12 @@ public class MoveController
         if(_state == PlayerStates.FastFall){ factor = fastFallFactor; }
         
         _velocity.y = 0;
-        float strength = 10.8f * factor;
+        float strength = Constants.JUMP_STRENGTH * factor;
         normalJump(strength);
         _isFalling = false;
         _isGliding = false;
         onStartJump();
-        _gravity = -36f;
+        _gravity = Constants.WORLD_GRAVITY;
         _isJumpingToSafety = false;
         return strength;
     }
@@ -1286,7 +1285,7 @@ public class MoveController
         if (Mathf.Abs(dx) > _ropeLength)
         {
             endRope();
-            jump(2.4f);
+            jump(Constants.ROPE_END_JUMP);
         }
         else
         {
@@ -1309,7 +1308,7 @@ public class MoveController
             if(_ropeAngle >= 63)
             {
                 endRope();
-                jump(2.4f);
+                jump(Constants.ROPE_END_JUMP);
             }
         }
     }
@@ -1318,7 +1317,7 @@ public class MoveController
     {
         _rope.jumpFromRope();
         _rope = null;
-        _gravity = -36f;
+        _gravity = Constants.WORLD_GRAVITY;
         _cachedTransform.rotation = Quaternion.Euler(new Vector3(0, 0, 0));
         _animator.SetBool(VineFlagHash, false);
     }
@@ -1371,7 +1370,7 @@ public class MoveController
                     Singleton<ParticleManager>.Instance.playWaterSplash();
                     // Puts the player back at the water threshold before bouncing, so the next
                     // frame's depth check does not count it again.
-                    _position.y = _groundHeight - 0.5f;
+                    _position.y = _groundHeight + Constants.GROUND_WATER_DISTANCE;
                     forceJump(1.6f, 1.6f);
                     GameStats.addValue(Stats.BOUNCES_WATER, 1);
                 }
@@ -1467,7 +1466,7 @@ public class MoveController
     public void updateVelocityTurtle(float dt)
     {
         _turtleStateTimer += dt;
-        if(_turtleStateTimer >= 5)
+        if(_turtleStateTimer >= Constants.TURTLE_CONTROL_TIME)
         {
             _turtleStateTimer = 0;
             if(_turtleState == TurtleState.state2)
@@ -1500,9 +1499,8 @@ public class MoveController
 
         if (_turtleFrightenedMode)
         {
-            // MIN_ROPE_DISTANCE (2.5) is reused as a speed multiplier. Frightened mode gives 2.5x,
-            // and normal mode gives 1.2x.
-            _velocity.x = _desiredHorizontalVelocity * MIN_ROPE_DISTANCE;
+            // Frightened mode gives 2.5x the run speed, and normal mode gives 1.2x.
+            _velocity.x = _desiredHorizontalVelocity * 2.5f;
             int turtleLevel = Singleton<ShopManager>.Instance.getItemLevel(ShopManager.Items.Turtle);
             float turtleScale = 0;
             if(turtleLevel == 4)
@@ -1537,7 +1535,7 @@ public class MoveController
         }
         else
         {
-            _velocity.x = _desiredHorizontalVelocity * (MIN_ROPE_DISTANCE - 1.3f);
+            _velocity.x = _desiredHorizontalVelocity * 1.2f;
         }
     }
 
@@ -1549,7 +1547,7 @@ public class MoveController
         if (canopy.isOnRope(_position.x))
         {
             _position.y = canopy.getRopeHigh(_position.x) - 0.8f;
-            _isTouchingPlatformTimer = 0.05f;
+            _isTouchingPlatformTimer = Constants.TOUCHING_PLATFORM_MIN_TIME;
         }
         else if (_isFalling && canopy.checkRopeCollision(_position))
         {
@@ -1559,11 +1557,11 @@ public class MoveController
             onEndFall(false);
             _gravity = 0;
             _velocity.y = 0;
-            _isTouchingPlatformTimer = 0.05f;
+            _isTouchingPlatformTimer = Constants.TOUCHING_PLATFORM_MIN_TIME;
         }
         else if(!_isGliding)
         {
-            _gravity = -36f;
+            _gravity = Constants.WORLD_GRAVITY;
         }
     }
 
@@ -1600,7 +1598,7 @@ public class MoveController
     public void switchArea(eArea area)
     {
         _lastGroundHeight = _groundHeight;
-        _groundHeight = Singleton<GameLogic>.Instance.currentYoffset + 0.46f;
+        _groundHeight = Singleton<GameLogic>.Instance.currentYoffset + Constants.GROUND_HEIGHT;
         switch(area)
         {
             case eArea.JUNGLE:
@@ -1632,8 +1630,8 @@ public class MoveController
                 enterTreeTop();
                 break;
             case eArea.UNDERWATER:
-                UnderWater tmp = (UnderWater)Singleton<GameLogic>.Instance.activeArea;
-                tmp.setCrocodileSignPosition(new Vector2(_position.x + 69f, _groundHeight));
+                UnderWater underWater = (UnderWater)Singleton<GameLogic>.Instance.activeArea;
+                underWater.setCrocodileSignPosition(new Vector2(_position.x + 69f, _groundHeight));
                 enterWater();
                 break;
             default:
@@ -1644,7 +1642,7 @@ public class MoveController
     public bool hitStream(float streamX, float streamY)
     {
         if(_ignoreInputTimer > 0){return false;}
-        _ignoreInputTimer = 0.35f;
+        _ignoreInputTimer = Constants.STREAM_NO_CONTROL_TIME;
         onUpdateVelocity += updateInStream;
         _onStreamTime = 0;
         _onStream = true;
@@ -1662,7 +1660,7 @@ public class MoveController
     public void updateInStream(float dt)
     {
         _onStreamTime += dt;
-        if (_onStreamTime > 0.5f)
+        if (_onStreamTime > Constants.STREAM_MIN_TIME)
         {
             // After 0.5 s the stream handler stays attached until the horizontal easing has
             // brought the speed within 1.2 of the run speed.
@@ -1674,7 +1672,7 @@ public class MoveController
         }
         else
         {
-            if (_onStreamTime < 0.35f)
+            if (_onStreamTime < Constants.STREAM_NO_CONTROL_TIME)
             {
                 float dy = _streamPositionY - _position.y;
                 // For the first 0.35 s the player is pulled toward the stream line, at 12x the
@@ -1716,7 +1714,7 @@ public class MoveController
     public void enterCave()
     {
         if(_state == PlayerStates.Tackle){endTackle();}
-        _position.y = _lastGroundHeight - 0.46f - 0.8f;
+        _position.y = _lastGroundHeight - Constants.GROUND_HEIGHT - 0.8f;
         _velocity.y = 0;
         _impulse.y = 0;
         _animator.SetTrigger(ForceRollTriggerHash);
@@ -1764,7 +1762,7 @@ public class MoveController
     {
         if(_state == PlayerStates.Tackle){endTackle();}
         else if(_state == PlayerStates.FastFall){_impulse.y = 0;_velocity.y = 0;}
-        _position.y = _lastGroundHeight - 0.46f - 0.8f;
+        _position.y = _lastGroundHeight - Constants.GROUND_HEIGHT - 0.8f;
         Singleton<GameLogic>.Instance.mainChar.enterWater();
         
 
@@ -1793,7 +1791,7 @@ public class MoveController
 
     public void updateWaterSplash(float dt)
     {
-        if (_position.y > _groundHeight - 0.5f)
+        if (_position.y > _groundHeight + Constants.GROUND_WATER_DISTANCE)
         {
             Singleton<ParticleManager>.Instance.playWaterSplash();
             onUpdateVelocity -= updateWaterSplash;
@@ -1830,7 +1828,7 @@ public class MoveController
         _remainingCheetaBoost = 0;
         _tackleVelocityFactor = 5f * (longCheeta ? 2f : 1f);
         _cheetaMetersLimit = longCheeta ? 970 : 470;
-        _cheetaBoostExtraTime = longCheeta ? ROPE_TIMER : 0.5f;
+        _cheetaBoostExtraTime = longCheeta ? 0.1f : 0.5f;
         Singleton<BKCamera>.Instance.forceSmoothTime(longCheeta ? 0.14f : 0.28f);
         onUpdateVelocity += updateTackle;
         onUpdateVelocity += updateCheeta;
@@ -1862,7 +1860,7 @@ public class MoveController
 
     private void endCheeta()
     {
-        _gravity = -36f;
+        _gravity = Constants.WORLD_GRAVITY;
         _state = PlayerStates.Run;
         _tackleTimer = 0;
         Singleton<GameLogic>.Instance.mainChar.endCheeta();
@@ -1964,7 +1962,7 @@ public class MoveController
         onEndFall(false);
         _gravity = 0;
         _velocity.y = 0;
-        _isTouchingPlatformTimer = 0.05f;
+        _isTouchingPlatformTimer = Constants.TOUCHING_PLATFORM_MIN_TIME;
     }
     
     public bool isTouchingPlatform()
@@ -1984,14 +1982,14 @@ public class MoveController
         // angles give 0.6x. Above 54, the current speed is kept.
         if (_ropeAngle >= 18 && _ropeAngle <= 54)
         {
-            _velocity.x = _desiredHorizontalVelocity * 2f;
+            _velocity.x = _desiredHorizontalVelocity * Constants.ROPE_BOOST;
             _ropeBananaPrize = true;
 
             GameStats.addValue(Stats.JUMPS_ROPE_BOOST, 1);
         }
         else if (_ropeAngle <= 54)
         {
-            _velocity.x = _desiredHorizontalVelocity * 0.6f;
+            _velocity.x = _desiredHorizontalVelocity * Constants.ROPE_SLOW;
         }
         _ropeTimer = ROPE_TIMER;
     }

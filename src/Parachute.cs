@@ -91,12 +91,12 @@ public class Parachute : Item, Equipable, Unlockable
     public bool isEquipped()
     {
         int data = ProfileManager.getData(profileIndex);
-        bool flag = data == 2;
-        if (flag)
+        bool equipped = data == 2;
+        if (equipped)
         {
             equippedParachute = this;
         }
-        return flag;
+        return equipped;
     }
 
     /// <summary>
@@ -104,14 +104,14 @@ public class Parachute : Item, Equipable, Unlockable
     /// </summary>
     public override bool buy()
     {
-        bool flag = base.buy();
-        if (flag)
+        bool bought = base.buy();
+        if (bought)
         {
             Singleton<SoundManager>.Instance.playSound(Singleton<GuiFunctionality>.Instance._buySound, false);
             Singleton<FlurryUtil>.Instance.logEvent(FlurryUtil.Event.id307_Buy_Item_With_Bananas);
             unlock();
             GameStats.setToProfile(GameStats.countParachutesBought(), ProfileData.capesBought);
         }
-        return flag;
+        return bought;
     }
 }

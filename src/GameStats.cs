@@ -34,7 +34,7 @@ public class GameStats : MonoBehaviour {
 	public static void initGameStats() {
 		// Seeds the Stats values 0 to 106 as ints; values already present keep their count, so
 		// this does not zero a previous run.
-		for (int i = 0; i < 107; i++) {
+		for (int i = 0; i < (int)Stats.NUMBER_OF_VALUES; i++) {
 			Stats stat = (Stats)i;
 			if (!_values.ContainsKey (stat)) {
 				_values.Add (stat, 0);
@@ -94,7 +94,7 @@ public class GameStats : MonoBehaviour {
 	public static void reset () {
 		// Zeroes only stats 0 to 106; keys added beyond that keep their values, and listeners stay
 		// registered.
-		for (int i = 0; i < 107; i++) {
+		for (int i = 0; i < (int)Stats.NUMBER_OF_VALUES; i++) {
 			_values[(Stats)i] = 0;
 		}
 	}

@@ -12,9 +12,9 @@ public class LoseGround : BKAchievement
 
 	private void checkAchievement(Stats stat, int totalValue, int increaseOrSetValue)
 	{
-		// Requires death type 2 and also a trip death state, so both signals must agree at death
+		// Requires a water death and also a trip death state, so both signals must agree at death
 		// time.
-		if (totalValue == 2 && Singleton<GameLogic>.Instance.mainChar.getPlayerState() == MainCharacter.PlayerState.TripDeath)
+		if (totalValue == (int)MainCharacter.DeathType.Water && Singleton<GameLogic>.Instance.mainChar.getPlayerState() == MainCharacter.PlayerState.TripDeath)
 		{
 			completeAchievement();
 		}

@@ -43,10 +43,10 @@ public class MissionManager
 		GROUP34
 	}
 	/// <summary>
-	/// The 145 is only an initial capacity. The list grows past it if more missions are registered,
-	/// and it has no effect on how many are actually used.
+	/// Missions.MAX is only an initial capacity. The list grows past it if more missions are
+	/// registered, and it has no effect on how many are actually used.
 	/// </summary>
-	public static List<Mission> _missionList = new List<Mission>(145);
+	public static List<Mission> _missionList = new List<Mission>((int)Missions.MAX);
 	/// <summary>
 	/// Holds at most three entries, one per visible slot. The slot index is the position in this
 	/// list, and getNextMission writes back by position.
@@ -298,34 +298,34 @@ public class MissionManager
 	{
 		for(int i= 0; i < _missionList.Count; i++)
 		{
-			Mission temp = _missionList[i];
+			Mission candidate = _missionList[i];
 			
 			// Only Availible counts here. InProgress, NotResolved and Finnished missions are all
 			// skipped, which differs from getCurrentMissions, where anything except Finnished
 			// qualifies.
-			if(temp._status == MissionStatus.Availible)
+			if(candidate._status == MissionStatus.Availible)
 			{	
 				// The identity checks stop the same Mission object from filling two slots. The
 				// group check keeps two missions from the same group out of the open set at once.
 				// For example, with slot 1 holding a GROUP3 mission, a GROUP3 distance mission is
 				// skipped for slot 0, while a NONE mission is allowed.
-				if( index == 0 && temp != _currentMissions[1] && temp != _currentMissions[2] && (temp._group == Group.NONE || (temp._group != _currentMissions[1]._group && temp._group != _currentMissions[2]._group )))
+				if( index == 0 && candidate != _currentMissions[1] && candidate != _currentMissions[2] && (candidate._group == Group.NONE || (candidate._group != _currentMissions[1]._group && candidate._group != _currentMissions[2]._group )))
 				{
 					// The slot is overwritten in place, and the mission is returned so the caller
 					// can show it. The previous occupant's events are not unregistered here, and
 					// the new one's events are not registered; this method only assigns the slot.
-					_currentMissions[index] = temp;
-					return temp;
+					_currentMissions[index] = candidate;
+					return candidate;
 				}
-				else if( index == 1 && temp != _currentMissions[0] && temp != _currentMissions[2] && (temp._group == Group.NONE || (temp._group != _currentMissions[0]._group && temp._group != _currentMissions[2]._group )))
+				else if( index == 1 && candidate != _currentMissions[0] && candidate != _currentMissions[2] && (candidate._group == Group.NONE || (candidate._group != _currentMissions[0]._group && candidate._group != _currentMissions[2]._group )))
 				{
-					_currentMissions[index] = temp;
-					return temp;
+					_currentMissions[index] = candidate;
+					return candidate;
 				}
-				else if( index == 2 && temp != _currentMissions[0] && temp != _currentMissions[1] && (temp._group == Group.NONE || (temp._group != _currentMissions[0]._group && temp._group != _currentMissions[1]._group )))
+				else if( index == 2 && candidate != _currentMissions[0] && candidate != _currentMissions[1] && (candidate._group == Group.NONE || (candidate._group != _currentMissions[0]._group && candidate._group != _currentMissions[1]._group )))
 				{
-					_currentMissions[index] = temp;
-					return temp;
+					_currentMissions[index] = candidate;
+					return candidate;
 				}
 			}
 		}

@@ -1,5 +1,6 @@
 /// <summary>
-/// One-shot: checked on each distance event, and completes once desired velocity reaches 8.7.
+/// One-shot: checked on each distance event, and completes once desired velocity reaches the top
+/// speed.
 /// </summary>
 public class SonicSpeed : BKAchievement
 {
@@ -12,7 +13,7 @@ public class SonicSpeed : BKAchievement
 	{
 		// Reads the desired velocity, not the actual one, so it can complete before the runner
 		// gets up to that speed.
-		if (Singleton<GameLogic>.Instance.mainChar.getMoveController().getDesiredVelocity() >= 8.7f)
+		if (Singleton<GameLogic>.Instance.mainChar.getMoveController().getDesiredVelocity() >= Constants.MAX_VELOCITY)
 		{
 			completeAchievement();
 		}

@@ -15,9 +15,9 @@ public class AccessCaveOrTreetopA : Mission
 	{
 		// Reads both running totals from GameStats rather than the event values, so one sum covers
 		// either stat firing. For example, two treetop entries and one cave entry give 3.
-		int totalTreetop = GameStats.getValue(Stats.ACCESS_TREETOP) + GameStats.getValue(Stats.ACCESS_CAVE);
+		int totalAccesses = GameStats.getValue(Stats.ACCESS_TREETOP) + GameStats.getValue(Stats.ACCESS_CAVE);
 
-		if(totalTreetop >= 3)
+		if(totalAccesses >= 3)
 		{
 			MissionManager.winMission(_missionIndex, true);
 		}

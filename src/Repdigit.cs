@@ -17,19 +17,18 @@ public class Repdigit : BKAchievement
 		{
 			char[] chars = increaseOrSetValue.ToString().ToCharArray();
 			char firstChar = chars[0];
-			bool isRepdigit = false;
-			// Despite its name, the flag turns true on a mismatch; for 121, the 2 sets it and
-			// stops the loop.
-			for (int i = 0; !isRepdigit && i < chars.Length; i++)
+			bool foundOtherDigit = false;
+			// The flag turns true on a mismatch; for 121, the 2 sets it and stops the loop.
+			for (int i = 0; !foundOtherDigit && i < chars.Length; i++)
 			{
 				char currentChar = chars[i];
 				if (firstChar != currentChar)
 				{
-					isRepdigit = true;
+					foundOtherDigit = true;
 				}
 			}
 
-			if (!isRepdigit)
+			if (!foundOtherDigit)
             {
 				completeAchievement();
             }

@@ -155,7 +155,7 @@ public class GuiFunctionality : Singleton<GuiFunctionality>
 
 	private bool _startAnimate;
 
-	private float _startAnimationTime = 1f;
+	private float _startAnimationTime = TIME_START_ANIM;
 
 	private bool _readyToChangeWindow;
 
@@ -443,7 +443,7 @@ public class GuiFunctionality : Singleton<GuiFunctionality>
 	{
 		_rebirthTimer += Globals.customDt;
 		// Fill goes from 1 to 0 over 3 s of game time. For example, after 1.5 s the fill is 0.5.
-		_rebirthTime.fillAmount = 1f - _rebirthTimer / 3f;
+		_rebirthTime.fillAmount = 1f - _rebirthTimer / POPUP_REBIRTH_TIME;
 		// When the countdown empties without a revive, the run ends: on to missions if any
 		// completed, else to the score screen.
 		if (_rebirthTime.fillAmount <= 0f)
@@ -783,7 +783,7 @@ public class GuiFunctionality : Singleton<GuiFunctionality>
 
 	public void activateHogHud()
 	{
-		if ((bool)_boarBar)
+		if (_boarBar)
 		{
 			_boarBar.gameObject.SetActive(true);
 			_boarEnergy.fillAmount = 1f;
@@ -792,7 +792,7 @@ public class GuiFunctionality : Singleton<GuiFunctionality>
 
 	public void updateBoarBar(int energy, int maxEnergy)
 	{
-		if ((bool)_boarBar)
+		if (_boarBar)
 		{
 			// The fill is the remaining energy share, for example 3 of 4 gives 0.75. The bar hides
 			// when energy reaches 0.
@@ -816,7 +816,7 @@ public class GuiFunctionality : Singleton<GuiFunctionality>
 			_heartNumber.text = itemLevel.ToString();
 			// The red-heart offer stays for 4 s of game time before updateHeartIcon falls through
 			// to the revive popup.
-			_resucitateRemaining = 4f;
+			_resucitateRemaining = RESUCITATE_TIME;
 			fadeInButton(_buttonHeart);
 			_oneTimePerRun = false;
 		}
@@ -838,7 +838,7 @@ public class GuiFunctionality : Singleton<GuiFunctionality>
 		GameObject go = _magnetIcon.gameObject;
 		// Steps by 0.2 / 5 = 0.04, giving 25 toggles of 0.2 s each, about 5 s. That matches the 5
 		// s left when updateHUD starts the blink.
-		for (double i = 0.0; i < 1.0; i += (double)(blinkTime * (1f / duration)))
+		for (double i = 0.0; i < 1.0; i += blinkTime * (1f / duration))
 		{
 			// _cancelBlink lets activateMagnetHud or a stopped game end the blink early. The flag
 			// is consumed here so the next blink starts clean.
@@ -858,7 +858,7 @@ public class GuiFunctionality : Singleton<GuiFunctionality>
 		_cancelBlink = false;
 		_magnetIcon.gameObject.SetActive(true);
 		// Magnet lasts 10 s per level step: level 0 gives 10 s and level 2 gives 10 × 3 = 30 s.
-		_magnetTime = 10f * (1f + (float)Singleton<ShopManager>.Instance.getItemLevel(ShopManager.Items.Magnet));
+		_magnetTime = MAGNET_DURATION * (1f + Singleton<ShopManager>.Instance.getItemLevel(ShopManager.Items.Magnet));
 		_magnetStartBlinking = false;
 	}
 
@@ -876,7 +876,7 @@ public class GuiFunctionality : Singleton<GuiFunctionality>
 			_bananaLabel.text = qty.ToString();
 			_score = qty;
 			// Each new value restarts the label pulse handled in updateHUD.
-			_newBananaCounter = 0.166667f;
+			_newBananaCounter = TIME_UPDATING_LABEL_SIZE;
 		}
 	}
 
@@ -924,7 +924,7 @@ public class GuiFunctionality : Singleton<GuiFunctionality>
 			// Decay is proportional to the current fill, so the bar drains ever more slowly and
 			// never reaches 0 on its own. For example, value 0.5 with dt 0.016 loses about
 			// 0.0000436 per frame. A full bar (value 1) does not decay.
-			_tackleProgressBar.value -= _tackleProgressBar.value / 11f * 0.06f * Globals.customDt;
+			_tackleProgressBar.value -= _tackleProgressBar.value / REQUIRED_BANANAS * 0.06f * Globals.customDt;
 		}
 		if (_resucitateRemaining > 0f)
 		{
@@ -937,11 +937,11 @@ public class GuiFunctionality : Singleton<GuiFunctionality>
 		if (_newBananaCounter > 0f)
 		{
 			_newBananaCounter -= Globals.customDt;
-			// num runs from 1 down to 0 over about 0.1667 s and is scaled by 2π/5 ≈ 1.257. The
+			// pulse runs from 1 down to 0 over about 0.1667 s and is scaled by 2π/5 ≈ 1.257. The
 			// label starts near 2.26× and shrinks back to 1×.
-			float num = _newBananaCounter / 0.166667f;
-			num *= (float)Math.PI * 2f / 5f;
-			_bananaLabelTransform.localScale = new Vector3(1f + num, 1f + num);
+			float pulse = _newBananaCounter / TIME_UPDATING_LABEL_SIZE;
+			pulse *= (float)Math.PI * 2f / 5f;
+			_bananaLabelTransform.localScale = new Vector3(1f + pulse, 1f + pulse);
 		}
 		else if (_bananaLabelTransform.localScale.x != 1f)
 		{
@@ -964,7 +964,7 @@ public class GuiFunctionality : Singleton<GuiFunctionality>
 	{
 		// After 40 m the boost offer is withdrawn for the rest of the run. Marking both as used
 		// keeps setHudVisible from showing the buttons again.
-		if (GameStats.getMeters() > 40)
+		if (GameStats.getMeters() > BOOST_BUTTON_DISSAPEAR_DISTANCE)
 		{
 			fadeOutButton(_buttonSimpleBoost);
 			fadeOutButton(_buttonDoubleBoost);
@@ -982,10 +982,10 @@ public class GuiFunctionality : Singleton<GuiFunctionality>
 			return;
 		}
 		// Eleven units fill the bar: qty 11 or more reaches 1 and shows the ready marker.
-		_tackleProgressBar.value += (float)qty / 11f;
+		_tackleProgressBar.value += qty / REQUIRED_BANANAS;
 		if (_tackleProgressBar.value >= 1f)
 		{
-			if ((bool)_tackleReady)
+			if (_tackleReady)
 			{
 				_tackleReady.SetActive(true);
 			}
@@ -999,7 +999,7 @@ public class GuiFunctionality : Singleton<GuiFunctionality>
 			return;
 		}
 		_tackleProgressBar.value = 1f;
-		if ((bool)_tackleReady)
+		if (_tackleReady)
 		{
 			_tackleReady.SetActive(true);
 		}
@@ -1007,12 +1007,12 @@ public class GuiFunctionality : Singleton<GuiFunctionality>
 
 	public bool isPowerDashReady()
 	{
-		return (bool)_tackleReady && _tackleReady.activeSelf;
+		return _tackleReady && _tackleReady.activeSelf;
 	}
 
 	public void updateMeters(int meters)
 	{
-		if (!(_meterLabel == null) && meters != _meters)
+		if (_meterLabel != null && meters != _meters)
 		{
 			// Statistics grow by one per changed meter value and only while the game runs. A jump
 			// of several meters in one call still counts once.
@@ -1073,11 +1073,11 @@ public class GuiFunctionality : Singleton<GuiFunctionality>
 				{
 					// When a glide ends, its length is kept as the best glide if it is longer, and
 					// the counter restarts at 0.
-					int value = GameStats.getValue(Stats.DISTANCE_GLIDE_SINGLE_JUMP);
-					int value2 = GameStats.getValue(Stats.BEST_GLIDE_DISTANCE);
-					if (value > value2)
+					int glideDistance = GameStats.getValue(Stats.DISTANCE_GLIDE_SINGLE_JUMP);
+					int bestGlideDistance = GameStats.getValue(Stats.BEST_GLIDE_DISTANCE);
+					if (glideDistance > bestGlideDistance)
 					{
-						GameStats.setValue(Stats.BEST_GLIDE_DISTANCE, value);
+						GameStats.setValue(Stats.BEST_GLIDE_DISTANCE, glideDistance);
 					}
 					GameStats.setValue(Stats.DISTANCE_GLIDE_SINGLE_JUMP, 0);
 				}
@@ -1087,15 +1087,15 @@ public class GuiFunctionality : Singleton<GuiFunctionality>
 
 	public void setHudVisible(bool visible)
 	{
-		bool flag = visible;
-		if (_pauseButton.gameObject.activeInHierarchy != flag)
+		bool show = visible;
+		if (_pauseButton.gameObject.activeInHierarchy != show)
 		{
-			_pauseButton.gameObject.SetActive(flag);
+			_pauseButton.gameObject.SetActive(show);
 		}
-		flag = visible;
-		if (_powerDashBar.gameObject.activeInHierarchy != flag)
+		show = visible;
+		if (_powerDashBar.gameObject.activeInHierarchy != show)
 		{
-			_powerDashBar.gameObject.SetActive(flag);
+			_powerDashBar.gameObject.SetActive(show);
 		}
 		// In power-bar-only mode the side elements are left alone, so calling this does not undo
 		// showHudPowerbarOnly.
@@ -1103,55 +1103,55 @@ public class GuiFunctionality : Singleton<GuiFunctionality>
 		{
 			// _canShowBars gates everything besides the pause button and power bar. It is false
 			// from a full restart until showHudEverything or showCompleteHUD.
-			flag = visible && _canShowBars;
-			if (_hudLeftElement.gameObject.activeInHierarchy != flag)
+			show = visible && _canShowBars;
+			if (_hudLeftElement.gameObject.activeInHierarchy != show)
 			{
-				_hudLeftElement.gameObject.SetActive(flag);
+				_hudLeftElement.gameObject.SetActive(show);
 			}
-			flag = visible && _canShowBars && Singleton<PowerupManager>.Instance.hasBananaDash();
-			if (_bananaDashIcon.gameObject.activeInHierarchy != flag)
+			show = visible && _canShowBars && Singleton<PowerupManager>.Instance.hasBananaDash();
+			if (_bananaDashIcon.gameObject.activeInHierarchy != show)
 			{
-				_bananaDashIcon.gameObject.SetActive(flag);
+				_bananaDashIcon.gameObject.SetActive(show);
 			}
-			flag = visible && _canShowBars && Singleton<PowerupManager>.Instance.hasWaterBounce();
-			if (_waterBounceIcon.gameObject.activeInHierarchy != flag)
+			show = visible && _canShowBars && Singleton<PowerupManager>.Instance.hasWaterBounce();
+			if (_waterBounceIcon.gameObject.activeInHierarchy != show)
 			{
-				_waterBounceIcon.gameObject.SetActive(flag);
+				_waterBounceIcon.gameObject.SetActive(show);
 			}
-			flag = visible && _canShowBars && _magnetTime > 0f;
-			if (_magnetIcon.gameObject.activeInHierarchy != flag)
+			show = visible && _canShowBars && _magnetTime > 0f;
+			if (_magnetIcon.gameObject.activeInHierarchy != show)
 			{
-				_magnetIcon.gameObject.SetActive(flag);
+				_magnetIcon.gameObject.SetActive(show);
 			}
-			flag = visible && _canShowBars && _resucitateRemaining > 0f;
-			if (_buttonHeart.gameObject.activeInHierarchy != flag)
+			show = visible && _canShowBars && _resucitateRemaining > 0f;
+			if (_buttonHeart.gameObject.activeInHierarchy != show)
 			{
-				_buttonHeart.gameObject.SetActive(flag);
+				_buttonHeart.gameObject.SetActive(show);
 			}
 			int itemLevel = Singleton<ShopManager>.Instance.getItemLevel(ShopManager.Items.SimpleBoost);
 			// Both boost buttons stay hidden once either boost was used in this run.
-			flag = visible && _canShowBars && itemLevel > 0 && !_simpleBoostUsed && !_doubleBoostUsed;
-			if (_buttonSimpleBoost.gameObject.activeInHierarchy != flag)
+			show = visible && _canShowBars && itemLevel > 0 && !_simpleBoostUsed && !_doubleBoostUsed;
+			if (_buttonSimpleBoost.gameObject.activeInHierarchy != show)
 			{
 				// Label and _showingBoostIcon are refreshed only when visibility changes, so
 				// repeated calls do not rewrite them.
-				_buttonSimpleBoost.gameObject.SetActive(flag);
+				_buttonSimpleBoost.gameObject.SetActive(show);
 				_cheetahNumber.text = itemLevel.ToString();
-				_showingBoostIcon = flag;
+				_showingBoostIcon = show;
 			}
 			int itemLevel2 = Singleton<ShopManager>.Instance.getItemLevel(ShopManager.Items.DoubleBoost);
-			flag = visible && _canShowBars && itemLevel2 > 0 && !_doubleBoostUsed && !_simpleBoostUsed;
-			if (_buttonDoubleBoost.gameObject.activeInHierarchy != flag)
+			show = visible && _canShowBars && itemLevel2 > 0 && !_doubleBoostUsed && !_simpleBoostUsed;
+			if (_buttonDoubleBoost.gameObject.activeInHierarchy != show)
 			{
-				_buttonDoubleBoost.gameObject.SetActive(flag);
+				_buttonDoubleBoost.gameObject.SetActive(show);
 				_cheetah2Number.text = itemLevel2.ToString();
-				_showingBoostIcon = flag;
+				_showingBoostIcon = show;
 			}
 			int itemLevel3 = Singleton<ShopManager>.Instance.getItemLevel(ShopManager.Items.FullPowerBar);
 			// The full-power item is consumed the first time the HUD becomes visible in a run.
 			// _fullPowerDashUsed stops a second use until initHUD clears it.
-			flag = visible && _canShowBars && itemLevel3 > 0 && !_fullPowerDashUsed;
-			if (flag)
+			show = visible && _canShowBars && itemLevel3 > 0 && !_fullPowerDashUsed;
+			if (show)
 			{
 				GameStats.setValue(Stats.USED_FULL_POWER_BAR, 1);
 				_fullPowerDashUsed = true;
@@ -1348,7 +1348,7 @@ public class GuiFunctionality : Singleton<GuiFunctionality>
 		_rebirthAnimator.gameObject.SetActive(false);
 		_showingMissionResolutionScreen = true;
 		leaveCurrentMenuTo(GuiManager.WindowsName.missionsResolution);
-		_startAnimationTime = 1f;
+		_startAnimationTime = TIME_START_ANIM;
 		_currentAnimationIndex = -1;
 		_executeNextStep = false;
 		_readyToChangeWindow = false;
@@ -1403,7 +1403,7 @@ public class GuiFunctionality : Singleton<GuiFunctionality>
 				_readyToChangeWindow = false;
 				_showingMissionResolutionScreen = false;
 				leaveCurrentMenuTo(GuiManager.WindowsName.score);
-				_startAnimationTime = 1f;
+				_startAnimationTime = TIME_START_ANIM;
 			}
 		}
 		else if (_executeNextStep)
@@ -1424,7 +1424,7 @@ public class GuiFunctionality : Singleton<GuiFunctionality>
 				animator2.SetTrigger("start");
 				_executeNextStep = true;
 			}
-			_startAnimationTime = 1f;
+			_startAnimationTime = TIME_START_ANIM;
 		}
 	}
 
@@ -1629,7 +1629,7 @@ public class GuiFunctionality : Singleton<GuiFunctionality>
 						{
 							// Enabling cloud with a signed-in account loads the saved game
 							// snapshot right away.
-							Prime31.PlayGameServices.loadSnapshot("BKSave");
+							Prime31.PlayGameServices.loadSnapshot(Constants.DEFAULT_SAVE_NAME);
 						}
 					}
 					ProfileManager.setData(ProfileData.cloudEnabled, data);
@@ -1680,14 +1680,14 @@ public class GuiFunctionality : Singleton<GuiFunctionality>
 		{
 			_toggleMusic.toggle = true;
 		}
-		int num = ProfileManager.getData(ProfileData.tutorialEnabled);
+		int setting = ProfileManager.getData(ProfileData.tutorialEnabled);
 		// A missing value is stored as 2 (on) but not saved here. The toggle still reads the old
-		// num, and 0 displays as on.
-		if (num == 0)
+		// setting, and 0 displays as on.
+		if (setting == 0)
 		{
 			ProfileManager.setData(ProfileData.tutorialEnabled, 2);
 		}
-		if (num != 1)
+		if (setting != 1)
 		{
 			_toggleTutorial.toggle = true;
 			_optionsTutorialButton.text = Localization.Get("btnTutorialonOptions");
@@ -1697,12 +1697,12 @@ public class GuiFunctionality : Singleton<GuiFunctionality>
 			_toggleTutorial.toggle = false;
 			_optionsTutorialButton.text = Localization.Get("btnTutorialoffOptions");
 		}
-		num = ProfileManager.getData(ProfileData.cloudEnabled);
-		if (num == 0)
+		setting = ProfileManager.getData(ProfileData.cloudEnabled);
+		if (setting == 0)
 		{
 			ProfileManager.setData(ProfileData.cloudEnabled, 2);
 		}
-		if (num != 1)
+		if (setting != 1)
 		{
 			_toggleCloud.toggle = true;
 			_optionsCloudButton.text = Localization.Get("cloud_menu_button_on");
@@ -1823,13 +1823,13 @@ public class GuiFunctionality : Singleton<GuiFunctionality>
 		_scoreBananaLabel.text = Localization.Get("ctBananasGameOver") + ":";
 		_scoreDistanceLabel.text = Localization.Get("ctBestdistanceGameOver") + ":";
 		commitStats();
-		bool flag = false;
+		bool rateShown = false;
 		// Works because commitStats has already written this run into the profile. A run that only
 		// ties the stored best also shows as a new best.
 		if (tempDistance == ProfileManager.getData(ProfileData.bestDistance))
 		{
 			_titleGameOverNewBest.gameObject.SetActive(true);
-			flag = rateProcess();
+			rateShown = rateProcess();
 		}
 		else
 		{
@@ -1837,8 +1837,8 @@ public class GuiFunctionality : Singleton<GuiFunctionality>
 		}
 		_titleGameOverDistance.text = tempDistance + "m";
 		Singleton<FlurryUtil>.Instance.logEventWithParamenters(FlurryUtil.Event.id409_Distance_Reached, "distance", tempDistance);
-		Singleton<BKSocialManager>.Instance.publishScore(ProfileManager.getData(ProfileData.bestDistance), "leaderboard_bananakong_distance");
-		Singleton<BKSocialManager>.Instance.publishScore(ProfileManager.getData(ProfileData.bananaBest), "leaderboard_bananakong_bananas");
+		Singleton<BKSocialManager>.Instance.publishScore(ProfileManager.getData(ProfileData.bestDistance), Constants.SERVICE_LEADERBOARD_DISTANCE_ID);
+		Singleton<BKSocialManager>.Instance.publishScore(ProfileManager.getData(ProfileData.bananaBest), Constants.SERVICE_LEADERBOARD_BANANA_ID);
 		_restartingGUI = false;
 		_scoreScreen.gameObject.SetActive(true);
 		_metersText.gameObject.SetActive(true);
@@ -1874,7 +1874,7 @@ public class GuiFunctionality : Singleton<GuiFunctionality>
 		if (!scoreScreenLoaded)
 		{
 			// When the rate popup was shown this run, the ad is skipped so the two do not stack.
-			if (!flag)
+			if (!rateShown)
 			{
 				BKAdManager.showGameOverAd();
 			}
@@ -1908,8 +1908,8 @@ public class GuiFunctionality : Singleton<GuiFunctionality>
 		{
 			// Adds one because timesPlayed is incremented only after this runs in initScoreScreen.
 			// The prompt therefore appears on the fifth finished game or later.
-			int num = ProfileManager.getData(ProfileData.timesPlayed) + 1;
-			if (num >= 5)
+			int gamesPlayed = ProfileManager.getData(ProfileData.timesPlayed) + 1;
+			if (gamesPlayed >= 5)
 			{
 				// Raising alreadyRated to 1 or more makes the prompt a one-time event, whichever
 				// button is pressed.
@@ -1969,7 +1969,7 @@ public class GuiFunctionality : Singleton<GuiFunctionality>
 				if (!_restartingGUI)
 				{
 					Singleton<FastSoundsManager>.Instance.playFastSound(FastSoundsManager.FastSounds.HitButton);
-					Singleton<BKSocialManager>.Instance.showLeaderboard("leaderboard_bananakong_distance");
+					Singleton<BKSocialManager>.Instance.showLeaderboard(Constants.SERVICE_LEADERBOARD_DISTANCE_ID);
 					Singleton<FlurryUtil>.Instance.logEvent(FlurryUtil.Event.id504_Visit_Leaderboards);
 				}
 				return true;
@@ -1977,12 +1977,12 @@ public class GuiFunctionality : Singleton<GuiFunctionality>
 				if (!_restartingGUI)
 				{
 					Singleton<FastSoundsManager>.Instance.playFastSound(FastSoundsManager.FastSounds.HitButton);
-					string text = "https://twitter.com/intent/tweet?";
+					string tweetUrl = "https://twitter.com/intent/tweet?";
 					// EscapeURL encodes spaces as "+", which is swapped for %20. "%25d" is the
 					// escaped "%d" placeholder that receives the distance.
-					string text2 = WWW.EscapeURL(Localization.Get("obtaro_twitter_text_android")).Replace("+", "%20");
-					text2 = text2.Replace("%25d", tempDistance.ToString());
-					Application.OpenURL(text + "text=" + text2);
+					string tweetText = WWW.EscapeURL(Localization.Get("obtaro_twitter_text_android")).Replace("+", "%20");
+					tweetText = tweetText.Replace("%25d", tempDistance.ToString());
+					Application.OpenURL(tweetUrl + "text=" + tweetText);
 					Singleton<FlurryUtil>.Instance.logEvent(FlurryUtil.Event.id505_Post_Twitter);
 				}
 				return true;
@@ -1990,11 +1990,11 @@ public class GuiFunctionality : Singleton<GuiFunctionality>
 				if (!_restartingGUI)
 				{
 					Singleton<FastSoundsManager>.Instance.playFastSound(FastSoundsManager.FastSounds.HitButton);
-					string text3 = string.Empty;
-					string text4 = WWW.EscapeURL(Localization.Get("obtaro_email_recommendation_header")).Replace("+", "%20");
-					string text5 = WWW.EscapeURL(Localization.Get("obtaro_email_recommendation_text_android")).Replace("+", "%20");
-					text5 = text5.Replace("%25d", tempDistance.ToString());
-					Application.OpenURL("mailto:" + text3 + "?subject=" + text4 + "&body=" + text5);
+					string recipient = string.Empty;
+					string subject = WWW.EscapeURL(Localization.Get("obtaro_email_recommendation_header")).Replace("+", "%20");
+					string body = WWW.EscapeURL(Localization.Get("obtaro_email_recommendation_text_android")).Replace("+", "%20");
+					body = body.Replace("%25d", tempDistance.ToString());
+					Application.OpenURL("mailto:" + recipient + "?subject=" + subject + "&body=" + body);
 					Singleton<FlurryUtil>.Instance.logEvent(FlurryUtil.Event.id506_Send_Email);
 				}
 				return true;
@@ -2172,10 +2172,10 @@ public class GuiFunctionality : Singleton<GuiFunctionality>
 		_bananaNoButton.gameObject.SetActive(false);
 		// The previous scene is read and then popped too, because showWindow re-enters it through
 		// gotoScene. Leaving it on the stack would list it twice.
-		GuiManager.WindowsName currentScene2 = Singleton<GuiManager>.Instance.getCurrentScene();
+		GuiManager.WindowsName previousScene = Singleton<GuiManager>.Instance.getCurrentScene();
 		Singleton<GuiManager>.Instance.goBackScene();
-		leaveCurrentMenuTo(currentScene2, currentScene);
-		if (currentScene2 == GuiManager.WindowsName.shop)
+		leaveCurrentMenuTo(previousScene, currentScene);
+		if (previousScene == GuiManager.WindowsName.shop)
 		{
 			initShop();
 		}
@@ -2210,19 +2210,19 @@ public class GuiFunctionality : Singleton<GuiFunctionality>
 		{
 			// Walks the children backwards because reparenting or destroying a child shifts the
 			// indices of the ones after it.
-			for (int num = _scrollContainer.transform.childCount - 1; num >= 0; num--)
+			for (int i = _scrollContainer.transform.childCount - 1; i >= 0; i--)
 			{
-				Transform child = _scrollContainer.transform.GetChild(num);
+				Transform child = _scrollContainer.transform.GetChild(i);
 				child.parent = Singleton<ShopManager>.Instance.lastShopVisited.transform;
 				child.gameObject.SetActive(false);
 			}
 		}
 		else
 		{
-			for (int num2 = _scrollContainer.transform.childCount - 1; num2 >= 0; num2--)
+			for (int i = _scrollContainer.transform.childCount - 1; i >= 0; i--)
 			{
-				Transform child2 = _scrollContainer.transform.GetChild(num2);
-				UnityEngine.Object.Destroy(child2.gameObject);
+				Transform child = _scrollContainer.transform.GetChild(i);
+				UnityEngine.Object.Destroy(child.gameObject);
 			}
 		}
 	}
@@ -2239,14 +2239,14 @@ public class GuiFunctionality : Singleton<GuiFunctionality>
 			Singleton<ShopManager>.Instance.lastShopVisited = item.transform.parent.gameObject;
 			item.transform.parent = _scrollContainer.transform;
 			item.gameObject.SetActive(true);
-			UIWidget[] componentsInChildren = item.gameObject.GetComponentsInChildren<UIWidget>(true);
-			foreach (UIWidget uIWidget in componentsInChildren)
+			UIWidget[] widgets = item.gameObject.GetComponentsInChildren<UIWidget>(true);
+			foreach (UIWidget widget in widgets)
 			{
 				// Gives each listed item its own band of 100 depth values while keeping the
 				// widgets' order inside the item. For example, widget depth 305 in item 2 becomes
 				// 5 + 200 = 205. This only stays correct while every item uses depths below 100
 				// within itself.
-				uIWidget.depth = uIWidget.depth % 100 + 100 * i;
+				widget.depth = widget.depth % 100 + 100 * i;
 			}
 			item.transform.localScale = new Vector3(1f, 1f, 1f);
 		}
@@ -2384,7 +2384,7 @@ public class GuiFunctionality : Singleton<GuiFunctionality>
 				return true;
 			case "CrownButton":
 				Singleton<FastSoundsManager>.Instance.playFastSound(FastSoundsManager.FastSounds.HitButton);
-				Singleton<BKSocialManager>.Instance.showLeaderboard("leaderboard_bananakong_distance");
+				Singleton<BKSocialManager>.Instance.showLeaderboard(Constants.SERVICE_LEADERBOARD_DISTANCE_ID);
 				return true;
 			default:
 				return false;
@@ -2437,11 +2437,11 @@ public class GuiFunctionality : Singleton<GuiFunctionality>
 		_statList.Sort((GuiStat i1, GuiStat i2) => i1.titleText.text.CompareTo(i2.titleText.text));
 		// Stats are laid out alphabetically from y = 158, 52 units apart. For example, the fourth
 		// entry (i = 3) sits at y = 2.
-		float num = 158f;
-		float num2 = -52f;
+		float startY = 158f;
+		float spacingY = -52f;
 		for (int i = 0; i < _statList.Count; i++)
 		{
-			_statList[i].gameObject.transform.localPosition = new Vector3(-11f, num + num2 * (float)i, 0f);
+			_statList[i].gameObject.transform.localPosition = new Vector3(-11f, startY + spacingY * i, 0f);
 		}
 	}
 
@@ -2455,7 +2455,7 @@ public class GuiFunctionality : Singleton<GuiFunctionality>
 		{
 			updateRevive();
 		}
-		if ((bool)_bananaThrower)
+		if (_bananaThrower)
 		{
 			_bananaThrower.update();
 		}
@@ -2483,7 +2483,7 @@ public class GuiFunctionality : Singleton<GuiFunctionality>
 	{
 		// The first time bars are allowed in a run, the HUD is shown from here.
 		// _firstTimeShowingHUD is reset by a full restartGame.
-		if (_canShowBars && _firstTimeShowingHUD && (bool)_hudLeftElement)
+		if (_canShowBars && _firstTimeShowingHUD && _hudLeftElement)
 		{
 			setHudVisible(true);
 			_firstTimeShowingHUD = false;

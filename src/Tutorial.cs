@@ -171,12 +171,12 @@ public class Tutorial : MonoBehaviour
         for (int i = (Singleton<SceneManager>.Instance.activeSceneList.Count - 1); i >= 0; --i)
         {
             BKScene scene = Singleton<SceneManager>.Instance.activeSceneList[i].GetComponent<BKScene>();
-            float x = scene.transform.position.x;
-            float l = scene.minX;
-            float r = scene.maxX;
+            float posX = scene.transform.position.x;
+            float minX = scene.minX;
+            float maxX = scene.maxX;
 
             // The scene's right edge: its x plus its width (maxX - minX).
-            float newPosition = x + r - l;
+            float newPosition = posX + maxX - minX;
             if (newPosition < cameraLeft)
             {
                 Singleton<SceneManager>.Instance.removeScene(scene);
@@ -194,7 +194,7 @@ public class Tutorial : MonoBehaviour
             Singleton<SceneManager>.Instance.addScene(_currentTutorialScene, ref highX, true);
         }
 
-        _moveController.setDesiredVelocity(4.2f);
+        _moveController.setDesiredVelocity(Constants.INITIAL_VELOCITY);
     }
 
     /// <summary>

@@ -73,14 +73,14 @@ public class GameObjectThrower : MonoBehaviour {
 		}
 	}
 
-	public void throwHeart(GameObject referenceObject, int bananaAmmount, float timeInSeconds, float waitInSeconds=0) {
+	public void throwHeart(GameObject referenceObject, int heartAmmount, float timeInSeconds, float waitInSeconds=0) {
 		FlyingGameObject heart = getUnusedHeart();
 		if(heart != null) {
 			heart.isHeart = true;
 			heart.referenceObject = referenceObject;
 			heart.startingPos = referenceObject.transform.position;
 			heart.endPos = Singleton<ShopManager>.Instance._stash.HeartCounter.gameObject.transform.position;
-			heart.ammountToAdd = bananaAmmount;
+			heart.ammountToAdd = heartAmmount;
 			heart.timeInSeconds = timeInSeconds;
 			heart.waitInSeconds = waitInSeconds;
 			heart.resetPosition();
@@ -128,7 +128,7 @@ public class GameObjectThrower : MonoBehaviour {
                     {
                         // During the hold the sprite is hidden and the object pinned to the
                         // target.
-                        flyingObject.waitForDeath = flyingObject.waitForDeath - Time.unscaledDeltaTime;
+                        flyingObject.waitForDeath -= Time.unscaledDeltaTime;
                         flyingObject.setBananaActive(false);
                         flyingObject.transform.position = flyingObject.endPos;
                     }

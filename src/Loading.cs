@@ -64,7 +64,7 @@ public class Loading : MonoBehaviour
 		float xRes = Screen.currentResolution.width;
 		float yRes = Screen.currentResolution.height;
 
-		float aspFactor = (float)yRes / (float)xRes;
+		float aspFactor = yRes / xRes;
 
 		// Max mobile resolution
 		float maxRes = 800f;

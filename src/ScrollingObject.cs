@@ -180,9 +180,9 @@ public class ScrollingObject : MonoBehaviour
         _cachedTransform.position = initialPos;
 
         float cameraLeftX = Singleton<BKCamera>.Instance.cameraLeft;
-        float x2 = Random.Range(initialSpawnRateByScreens.x, initialSpawnRateByScreens.y) * Singleton<BKCamera>.Instance.cameraWidth;
+        float spawnX = Random.Range(initialSpawnRateByScreens.x, initialSpawnRateByScreens.y) * Singleton<BKCamera>.Instance.cameraWidth;
 
-        spawnSObject(x2, cameraLeftX);
+        spawnSObject(spawnX, cameraLeftX);
         EventDelegate.Execute(onStart);
     }
 

@@ -16,20 +16,17 @@ public class ShopAnimationScript : Singleton<ShopAnimationScript>
             Camera guiCamera = Singleton<GuiFunctionality>.Instance.guiCamera;
             Bounds bounds = guiCamera.OrthographicBounds();
             float y = Singleton<GuiFunctionality>.Instance.shopTopBarPosition.position.y;
-            float num = guiCamera.transform.position.y - bounds.extents.y;
+            float screenBottom = guiCamera.transform.position.y - bounds.extents.y;
             UIScrollView scroller = Singleton<ShopManager>.Instance.scroller;
             // The world-space gap from the bottom of the screen to the top bar is scaled by 320
             // into panel units, minus a 14-unit margin. For example, a gap of 1.5 gives 466.
-            float num2 = (y - num) * 320f - 14f;
+            float panelHeight = (y - screenBottom) * 320f - 14f;
             Vector2 viewSize = scroller.panel.GetViewSize();
             // Centers the shrunk panel inside the original view and moves it down by 52.
-            Constants.GUI_SCROLL_START_POSITION_Y = -52f + (viewSize.y - num2) / 2f;
-            Transform transform = scroller.transform;
-            float x = scroller.transform.localPosition.x;
-            float gUI_SCROLL_START_POSITION_Y = Constants.GUI_SCROLL_START_POSITION_Y;
+            Constants.GUI_SCROLL_START_POSITION_Y = -52f + (viewSize.y - panelHeight) / 2f;
             Vector3 localPosition = scroller.transform.localPosition;
-            transform.localPosition = new Vector3(x, gUI_SCROLL_START_POSITION_Y, localPosition.z);
-            scroller.panel.SetRect(0f, 0f, viewSize.x, num2);
+            scroller.transform.localPosition = new Vector3(localPosition.x, Constants.GUI_SCROLL_START_POSITION_Y, localPosition.z);
+            scroller.panel.SetRect(0f, 0f, viewSize.x, panelHeight);
             scroller.ResetPosition();
         }
     }

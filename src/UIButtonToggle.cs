@@ -21,14 +21,7 @@ public class UIButtonToggle : UIButton
 			mToggle = value;
 			// Setting the value also updates the visuals immediately. The Pressed state shows the
 			// sprite of the flipped value (see OnClick), so a set value shows through Normal.
-			if (mToggle)
-			{
-				SetState(State.Normal, true);
-			}
-			else
-			{
-				SetState(State.Normal, true);
-			}
+			SetState(State.Normal, true);
 		}
 	}
 	

@@ -319,7 +319,7 @@ public class BKAdManager : Singleton<BKAdManager>
                 ProfileManager.setData(ProfileData.usedVideoPromoHeart, 1);
                 break;
             case PromoType.BANANA_VIDEO:
-                Singleton<ShopManager>.Instance.addBananas(250);
+                Singleton<ShopManager>.Instance.addBananas(Constants.VIDEO_AD_BANANAS);
                 Singleton<FlurryUtil>.Instance.logEvent(FlurryUtil.Event.id321_Get_Free_Bananas);
                 Singleton<Popup>.Instance.showPopup(Popup.PopupType.CONTINUE_POPUP, "msgCongratulationsVideoAdBananas");
                 ProfileManager.setData(ProfileData.videoPromoBananaLastDate, BKUtils.getHoursSince1601());
@@ -357,9 +357,9 @@ public class BKAdManager : Singleton<BKAdManager>
 
         // Promos are tried only every 6th play; the start index rotates with the play count and
         // each promo is tried once, wrapping around.
-        if (counter % 6 == 0)
+        if (counter % Constants.GAMES_BETWEEN_PROMOTIONS == 0)
         {
-			_currentPromoIndex = (counter / 6) % promos.Length;
+			_currentPromoIndex = (counter / Constants.GAMES_BETWEEN_PROMOTIONS) % promos.Length;
             
 			int index = -1;
             for(int i = 0; i < promos.Length; ++i){

@@ -76,11 +76,11 @@ public class BKSocialManager : Singleton<BKSocialManager>
 
         for (int i = 0; i < this.friendScorePool.Length; i++)
         {
-            GameObject temp = this.friendScorePool[i].gameObject;
+            GameObject tab = this.friendScorePool[i].gameObject;
 
-            if (temp.activeInHierarchy)
+            if (tab.activeInHierarchy)
             {
-                temp.SetActive(false);
+                tab.SetActive(false);
             }
         }
     }
@@ -112,7 +112,7 @@ public class BKSocialManager : Singleton<BKSocialManager>
                     BKLeaderboardData currentTabData = this.currentScores[this.scoreTabCurrentIndex];
 
                     // calculate center of flag
-                    float currentTabX = (currentTabData.score * 23f * 2f);
+                    float currentTabX = (currentTabData.score * Constants.PIXELS_TO_METERS * 2f);
 
                     if (currentTabX < cameraRight)
                     {
@@ -138,7 +138,7 @@ public class BKSocialManager : Singleton<BKSocialManager>
                     {
                         // locate pos
                         float characterX = mainCharacterInstance.getPosition().x * 100;
-                        float currentTabX = friendScore.score * 23f * 2f;
+                        float currentTabX = friendScore.score * Constants.PIXELS_TO_METERS * 2f;
                         float distanceX = currentTabX - characterX;
                         
                         // The 0.6 factor scales the world distance to the flag's local offset,
@@ -158,7 +158,7 @@ public class BKSocialManager : Singleton<BKSocialManager>
             {
                 FriendTabElement friendScore = this.friendScorePool[i];
 
-                float friendX = friendScore.score * 23f * 2f;
+                float friendX = friendScore.score * Constants.PIXELS_TO_METERS * 2f;
 
                 // deactivate the parent
                 if (friendScore.gameObject.activeInHierarchy && friendX < cameraLeft - 100)

@@ -20,10 +20,10 @@ public class BananaBundle : IAP
             barI.Price.text = purch.localizedPriceString;
             string title = purch.localizedTitle;
             //Remove the text (name of the game) from the title
-            int index = title.IndexOf("(Banana Kong)");
+            int index = title.IndexOf(Constants.GAME_NAME_IN_PRODUCT_TITLE);
             if (index > 0)
             {
-                title = title.Remove(index, "(Banana Kong)".Length);
+                title = title.Remove(index, Constants.GAME_NAME_IN_PRODUCT_TITLE.Length);
             }
             barI.Title.text = title;
             barI.Description.text = purch.localizedDescription;

@@ -231,7 +231,7 @@ public class CloudManager : Singleton<CloudManager>
         {
             // Deletion is only attempted when signed in; the snapshot name must match the one used
             // in saveSnapshotData.
-            PlayGameServices.deleteSnapshot("BKSave");
+            PlayGameServices.deleteSnapshot(Constants.DEFAULT_SAVE_NAME);
         }
     }
 
@@ -303,16 +303,16 @@ public class CloudManager : Singleton<CloudManager>
     {
         IDictionary dict = getDictionaryFromKey( kPlayerConfig );
 
-        setPlayerConfigdData(dict, "pc_" + (int)0, ProfileData.isMagnetNew);
-        setPlayerConfigdData(dict, "pc_" + (int)1, ProfileData.isRainbowNew);
-        setPlayerConfigdData(dict, "pc_" + (int)3, ProfileData.caveShowMsg);
-        setPlayerConfigdData(dict, "pc_" + (int)4, ProfileData.birdShowMsg);
-        setPlayerConfigdData(dict, "pc_" + (int)5, ProfileData.hogShowMsg);
-        setPlayerConfigdData(dict, "pc_" + (int)10, ProfileData.alreadyRated);
-        setPlayerConfigdData(dict, "pc_" + (int)15, ProfileData.pipeShowMsg);
-        setPlayerConfigdData(dict, "pc_" + (int)16, ProfileData.turtleShowMsg);
-        setPlayerConfigdData(dict, "pc_" + (int)18, ProfileData.interstitialsOff);
-        setPlayerConfigdData(dict, "pc_" + (int)19, ProfileData.snakeShowMsg);
+        setPlayerConfigdData(dict, "pc_" + (int)LoadOldData.PlayerConfig.PC_IsMagnetNew, ProfileData.isMagnetNew);
+        setPlayerConfigdData(dict, "pc_" + (int)LoadOldData.PlayerConfig.PC_IsRainbowNew, ProfileData.isRainbowNew);
+        setPlayerConfigdData(dict, "pc_" + (int)LoadOldData.PlayerConfig.PC_CaveShowMsg, ProfileData.caveShowMsg);
+        setPlayerConfigdData(dict, "pc_" + (int)LoadOldData.PlayerConfig.PC_BirdShowMsg, ProfileData.birdShowMsg);
+        setPlayerConfigdData(dict, "pc_" + (int)LoadOldData.PlayerConfig.PC_HogShowMsg, ProfileData.hogShowMsg);
+        setPlayerConfigdData(dict, "pc_" + (int)LoadOldData.PlayerConfig.PC_AlreadyRated, ProfileData.alreadyRated);
+        setPlayerConfigdData(dict, "pc_" + (int)LoadOldData.PlayerConfig.PC_PipeShowMsg, ProfileData.pipeShowMsg);
+        setPlayerConfigdData(dict, "pc_" + (int)LoadOldData.PlayerConfig.PC_TurtleShowMsg, ProfileData.turtleShowMsg);
+        setPlayerConfigdData(dict, "pc_" + (int)LoadOldData.PlayerConfig.PC_InterstitialsOff, ProfileData.interstitialsOff);
+        setPlayerConfigdData(dict, "pc_" + (int)LoadOldData.PlayerConfig.PC_snakeShowMsg, ProfileData.snakeShowMsg);
     }
 
     IDictionary getDictionaryFromKey(string key)
@@ -419,91 +419,91 @@ public class CloudManager : Singleton<CloudManager>
     {
         IDictionary dict = getDictionaryFromKey( kPlayerStats );
 
-        calculateBest(dict, "ps_" + (int)0, ProfileData.distanceTotal);
-        calculateBest(dict, "ps_" + (int)5, ProfileData.toucanDistanceTotal);
-        calculateBest(dict, "ps_" + (int)7, ProfileData.boarDistanceTotal);
-        calculateBest(dict, "ps_" + (int)9, ProfileData.caveDistanceTotal);
-        calculateBest(dict, "ps_" + (int)13, ProfileData.ropesRodeTotal);
-        calculateBest(dict, "ps_" + (int)14, ProfileData.destroyedRocksTotal);
-        calculateBest(dict, "ps_" + (int)16, ProfileData.lianaSweetSpotTotal);
-        calculateBest(dict, "ps_" + (int)17, ProfileData.timesEnteredTreetopTotal);
-        calculateBest(dict, "ps_" + (int)18, ProfileData.timesEnteredCaveTotal);
-        calculateBest(dict, "ps_" + (int)19, ProfileData.timesFellLavaPitTotal);
-        calculateBest(dict, "ps_" + (int)20, ProfileData.destroyedStalagtitesTotal);
-        calculateBest(dict, "ps_" + (int)21, ProfileData.destroyedDinosaurHeadsTotal);
-        calculateBest(dict, "ps_" + (int)22, ProfileData.waterBouncesTotal);
-        calculateBest(dict, "ps_" + (int)25, ProfileData.powerDashUsedTotal);
-        calculateBest(dict, "ps_" + (int)26, ProfileData.reviveUsedTotal);
-        calculateBest(dict, "ps_" + (int)27, ProfileData.rainbowBananaEatenTotal);
-        calculateBest(dict, "ps_" + (int)29, ProfileData.deathsBySmashingObstacleTotal);
-        calculateBest(dict, "ps_" + (int)30, ProfileData.destroyedObstaclesTotal);
-        calculateBest(dict, "ps_" + (int)31, ProfileData.destroyedBananaRocksTotal);
-        calculateBest(dict, "ps_" + (int)32, ProfileData.giraffeBouncesTotal);
-        calculateBest(dict, "ps_" + (int)33, ProfileData.jumpedFlowersTotal);
-        calculateBest(dict, "ps_" + (int)34, ProfileData.spiderWebTotal);
-        calculateBest(dict, "ps_" + (int)37, ProfileData.waterTotal);
-        calculateBest(dict, "ps_" + (int)38, ProfileData.deathsByBananaBallTotal);
-        calculateBest(dict, "ps_" + (int)40, ProfileData.timesRodeToucan);
-        calculateBest(dict, "ps_" + (int)41, ProfileData.timesRodeBoar);
-        calculateBest(dict, "ps_" + (int)15, ProfileData.glidedDistanceTotal);
-        calculateBest(dict, "ps_" + (int)28, ProfileData.grabbedMagnets);
-        calculateBest(dict, "ps_" + (int)35, ProfileData.batsTotal);
-        calculateBest(dict, "ps_" + (int)36, ProfileData.barrelTotal);
-        calculateBest(dict, "ps_" + (int)39, ProfileData.playingTime); 
-        calculateBest(dict, "ps_" + (int)42, ProfileData.timesPlayed );
-        calculateBest(dict, "ps_" + (int)11, ProfileData.treetopDistanceTotal );
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_DistanceTotal, ProfileData.distanceTotal);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_ToucanDistanceTotal, ProfileData.toucanDistanceTotal);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_BoarDistanceTotal, ProfileData.boarDistanceTotal);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_CaveDistanceTotal, ProfileData.caveDistanceTotal);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_RopesRodeTotal, ProfileData.ropesRodeTotal);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_DestroyedRocksTotal, ProfileData.destroyedRocksTotal);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_LianaSweetSpotTotal, ProfileData.lianaSweetSpotTotal);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_TimesEnteredTreetopTotal, ProfileData.timesEnteredTreetopTotal);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_TimesEnteredCaveTotal, ProfileData.timesEnteredCaveTotal);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_TimesFellLavaPitTotal, ProfileData.timesFellLavaPitTotal);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_DestroyedStalagtitesTotal, ProfileData.destroyedStalagtitesTotal);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_DestroyedDinosaurHeadsTotal, ProfileData.destroyedDinosaurHeadsTotal);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_WaterBouncesTotal, ProfileData.waterBouncesTotal);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_PowerDashUsedTotal, ProfileData.powerDashUsedTotal);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_ReviveUsedTotal, ProfileData.reviveUsedTotal);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_RainbowBananaEatenTotal, ProfileData.rainbowBananaEatenTotal);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_DeathsBySmashingObstacleTotal, ProfileData.deathsBySmashingObstacleTotal);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_DestroyedObstaclesTotal, ProfileData.destroyedObstaclesTotal);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_DestroyedBananaRocksTotal, ProfileData.destroyedBananaRocksTotal);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_GiraffeBouncesTotal, ProfileData.giraffeBouncesTotal);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_JumpedFlowersTotal, ProfileData.jumpedFlowersTotal);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_SpiderWebTotal, ProfileData.spiderWebTotal);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_WaterTotal, ProfileData.waterTotal);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_DeathsByBananaBallTotal, ProfileData.deathsByBananaBallTotal);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_TimesRodeToucan, ProfileData.timesRodeToucan);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_TimesRodeBoar, ProfileData.timesRodeBoar);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_GlidedDistanceTotal, ProfileData.glidedDistanceTotal);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_MagnetPickedTotal, ProfileData.grabbedMagnets);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_BatsTotal, ProfileData.batsTotal);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_BarrelTotal, ProfileData.barrelTotal);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_PlayingTime, ProfileData.playingTime); 
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_TimesPlayed, ProfileData.timesPlayed );
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_TreetopDistanceTotal, ProfileData.treetopDistanceTotal );
         
-        calculateBest(dict, "ps_" + (int)44, ProfileData.underwaterAccess);
-        calculateBest(dict, "ps_" + (int)45, ProfileData.grabbedTurtles);
-        calculateBest(dict, "ps_" + (int)46, ProfileData.treasuresTaken);
-        calculateBest(dict, "ps_" + (int)47, ProfileData.streamsTaken);
-        calculateBest(dict, "ps_" + (int)48, ProfileData.underwaterBanana);
-        calculateBest(dict, "ps_" + (int)49, ProfileData.underwaterDistance);
-        calculateBest(dict, "ps_" + (int)50, ProfileData.streamsWithPranha);
-        calculateBest(dict, "ps_" + (int)51, ProfileData.underwaterSwipedowns);
-        calculateBest(dict, "ps_" + (int)52, ProfileData.electrocutedByEel);
-        calculateBest(dict, "ps_" + (int)53, ProfileData.turtleKnocks);
-        calculateBest(dict, "ps_" + (int)54, ProfileData.jungleDistance);
-        calculateBest(dict, "ps_" + (int)55, ProfileData.crocodileHit);
-        calculateBest(dict, "ps_" + (int)56, ProfileData.bananaDash);
-        calculateBest(dict, "ps_" + (int)57, ProfileData.underwaterRainbowBanana);
-        calculateBest(dict, "ps_" + (int)58, ProfileData.crocodileBite);
-        calculateBest(dict, "ps_" + (int)59, ProfileData.piranhaBite);
-        calculateBest(dict, "ps_" + (int)60, ProfileData.blowfishHit);
-        calculateBest(dict, "ps_" + (int)24, ProfileData.doubleBananaUsed);
-        calculateBest(dict, "ps_" + (int)62, ProfileData.distanceWithScuba);
-        calculateBest(dict, "ps_" + (int)65, ProfileData.bananasWithDoubleBanana);
-        calculateBest(dict, "ps_" + (int)66, ProfileData.bananasWithTreasure);
-        calculateBest(dict, "ps_" + (int)1,ProfileData.bestDistance);
-        calculateBest(dict, "ps_" + (int)3,ProfileData.bananaBest);
-        calculateBest(dict, "ps_" + (int)6,ProfileData.toucanDistanceBest);
-        calculateBest(dict, "ps_" + (int)8,ProfileData.boarDistanceBest);
-        calculateBest(dict, "ps_" + (int)10,ProfileData.caveDistanceBest);
-        calculateBest(dict, "ps_" + (int)12,ProfileData.treetopDistanceBest);
-        calculateBest(dict, "ps_" + (int)63,ProfileData.hatsBought);
-        calculateBest(dict, "ps_" + (int)64,ProfileData.capesBought);
-        calculateBest(dict, "ps_" + (int)67,ProfileData.jumpedFrogsTotal);
-        calculateBest(dict, "ps_" + (int)68,ProfileData.swipedDownFrogsTotal);
-        calculateBest(dict, "ps_" + (int)69,ProfileData.upPassedCrabsTotal);
-        calculateBest(dict, "ps_" + (int)70,ProfileData.downPassedCrabsTotal);
-        calculateBest(dict, "ps_" + (int)71,ProfileData.sinkedCastlesTotal);
-        calculateBest(dict, "ps_" + (int)72,ProfileData.crabsTotal);
-        calculateBest(dict, "ps_" + (int)73,ProfileData.coconutsTotal);
-        calculateBest(dict, "ps_" + (int)74,ProfileData.snakesTotal);
-        calculateBest(dict, "ps_" + (int)75,ProfileData.avoidedBalloonsTotal);
-        calculateBest(dict, "ps_" + (int)76,ProfileData.distanceSnake);
-        calculateBest(dict, "ps_" + (int)77,ProfileData.beachDistanceBest);
-        calculateBest(dict, "ps_" + (int)78,ProfileData.beachDistanceTotal);
-        calculateBest(dict, "ps_" + (int)79,ProfileData.totalBalloons);
-        calculateBest(dict, "ps_" + (int)80,ProfileData.totalFrogJumps);
-        calculateBest(dict, "ps_" + (int)81,ProfileData.totalSnakes);
-        calculateBest(dict, "ps_" + (int)82,ProfileData.totalRockets);
-        calculateBest(dict, "ps_" + (int)83,ProfileData.totalSandCastles);
-        calculateBest(dict, "ps_" + (int)84,ProfileData.totalCanopyPlants);
-        calculateBest(dict, "ps_" + (int)85,ProfileData.grabbedMagnets);
-        calculateBest(dict, "ps_" + (int)86,ProfileData.glidedDistanceBest);
-        calculateBest(dict, "ps_" + (int)87,ProfileData.coconutDeathsTotal);
-        calculateBest(dict, "ps_" + (int)88,ProfileData.usedGoldenHeartPromo);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_UnderwaterAccess, ProfileData.underwaterAccess);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_GrabbedTurtles, ProfileData.grabbedTurtles);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_TreasuresTaken, ProfileData.treasuresTaken);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_StreamsTaken, ProfileData.streamsTaken);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_UnderwaterBanana, ProfileData.underwaterBanana);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_UnderwaterDistance, ProfileData.underwaterDistance);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_StreamsWithPranha, ProfileData.streamsWithPranha);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_UnderwaterSwipedowns, ProfileData.underwaterSwipedowns);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_ElectrocutedByEel, ProfileData.electrocutedByEel);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_TurtleKnocks, ProfileData.turtleKnocks);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_JungleDistance, ProfileData.jungleDistance);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_CrocodileHit, ProfileData.crocodileHit);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_BananaDash, ProfileData.bananaDash);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_UnderwaterRainbowBanana, ProfileData.underwaterRainbowBanana);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_CrocodileBite, ProfileData.crocodileBite);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_PiranhaBite, ProfileData.piranhaBite);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_BlowfishHit, ProfileData.blowfishHit);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_DoubleBoostUsedTotal, ProfileData.doubleBananaUsed);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_DistanceWithScuba, ProfileData.distanceWithScuba);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_BananasWithDoubleBanana, ProfileData.bananasWithDoubleBanana);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_BananasWithTreasure, ProfileData.bananasWithTreasure);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_DistanceBest,ProfileData.bestDistance);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_BananaBest,ProfileData.bananaBest);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_ToucanDistanceBest,ProfileData.toucanDistanceBest);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_BoarDistanceBest,ProfileData.boarDistanceBest);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_CaveDistanceBest,ProfileData.caveDistanceBest);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_TreetopDistanceBest,ProfileData.treetopDistanceBest);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_HatsBought,ProfileData.hatsBought);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_CapesBought,ProfileData.capesBought);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_jumpedFrogsTotal,ProfileData.jumpedFrogsTotal);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_swipedDownFrogsTotal,ProfileData.swipedDownFrogsTotal);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_upPassedCrabsTotal,ProfileData.upPassedCrabsTotal);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_downPassedCrabsTotal,ProfileData.downPassedCrabsTotal);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_sinkedCastlesTotal,ProfileData.sinkedCastlesTotal);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_crabsTotal,ProfileData.crabsTotal);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_coconutsTotal,ProfileData.coconutsTotal);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_snakesTotal,ProfileData.snakesTotal);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_avoidedBalloonsTotal,ProfileData.avoidedBalloonsTotal);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_distanceSnake,ProfileData.distanceSnake);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_beachDistanceBest,ProfileData.beachDistanceBest);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_beachDistanceTotal,ProfileData.beachDistanceTotal);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_totalBalloons,ProfileData.totalBalloons);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_totalFrogJumps,ProfileData.totalFrogJumps);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_totalSnakes,ProfileData.totalSnakes);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_totalRockets,ProfileData.totalRockets);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_totalSandCastles,ProfileData.totalSandCastles);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_totalCanopyPlants,ProfileData.totalCanopyPlants);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_grabbedMagnets,ProfileData.grabbedMagnets);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_glidedDistanceBest,ProfileData.glidedDistanceBest);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_coconutDeathsTotal,ProfileData.coconutDeathsTotal);
+        calculateBest(dict, "ps_" + (int)LoadOldData.PlayerStats.PS_usedGoldenHeartPromo,ProfileData.usedGoldenHeartPromo);
     }
 
     /// <summary>
@@ -520,13 +520,13 @@ public class CloudManager : Singleton<CloudManager>
         int goldenHeartAcquiredFromCloud = 0;
         int goldenHeartUsedFromCloud = 0;
         
-        if(_profileDataCloud.ContainsKey(177))
+        if(_profileDataCloud.ContainsKey((int)ProfileData.goldenHeartAcquired))
         {
-            goldenHeartAcquiredFromCloud = _profileDataCloud[177];
+            goldenHeartAcquiredFromCloud = _profileDataCloud[(int)ProfileData.goldenHeartAcquired];
         }
-        if(_profileDataCloud.ContainsKey(178))
+        if(_profileDataCloud.ContainsKey((int)ProfileData.goldenHeartUsed))
         {
-            goldenHeartUsedFromCloud = _profileDataCloud[178];
+            goldenHeartUsedFromCloud = _profileDataCloud[(int)ProfileData.goldenHeartUsed];
         }
         
         bool useLocalGoldenHeart = true;
@@ -557,8 +557,8 @@ public class CloudManager : Singleton<CloudManager>
         
         if(useLocalGoldenHeart == true)
         {
-            _profileDataCloud[177] = goldenHeartAcquired;
-            _profileDataCloud[178] = goldenHeartUsed;
+            _profileDataCloud[(int)ProfileData.goldenHeartAcquired] = goldenHeartAcquired;
+            _profileDataCloud[(int)ProfileData.goldenHeartUsed] = goldenHeartUsed;
         }
         else
         {
@@ -622,22 +622,22 @@ public class CloudManager : Singleton<CloudManager>
         IDictionary dict = getDictionaryFromKey( kItems );
         IDictionary bestDict = getDictionaryFromKey( kPlayerStats );
 
-		string bananaDataKeyForCloud = "ps_" + (int)2;
-		string bananaCurrentDataKeyForCloud = "ps_" + (int)4;
+		string bananaDataKeyForCloud = "ps_" + (int)LoadOldData.PlayerStats.PS_BananaTotal;
+		string bananaCurrentDataKeyForCloud = "ps_" + (int)LoadOldData.PlayerStats.PS_BananaCurrent;
 
         bool useLocalValues = false;
         // Keys 9 and 152 are read as the cloud bananaTotal and bananaCurrent; if either is missing
         // the whole group uses local values.
-        if(_profileDataCloud.ContainsKey(9) == false || _profileDataCloud.ContainsKey(152) == false )
+        if(_profileDataCloud.ContainsKey((int)ProfileData.bananaTotal) == false || _profileDataCloud.ContainsKey((int)ProfileData.bananaCurrent) == false )
         {
             useLocalValues = true;
         }
         else
         {
-            int cloudBananaBests = _profileDataCloud[9];
+            int cloudBananaBests = _profileDataCloud[(int)ProfileData.bananaTotal];
             int localBananaBests = ProfileManager.getData(ProfileData.bananaTotal);
             
-            int cloudBananaCurrent = _profileDataCloud[152];
+            int cloudBananaCurrent = _profileDataCloud[(int)ProfileData.bananaCurrent];
             int localBananaCurrent = ProfileManager.getData(ProfileData.bananaCurrent);
             
             // Higher lifetime total wins for local; on an equal total local also wins if it has
@@ -759,7 +759,7 @@ public class CloudManager : Singleton<CloudManager>
             _binFormatter.Serialize(memStream, _profileDataCloud);
             
             // we want to overwrite any cloud data on a conflict
-            PlayGameServices.saveSnapshot( "BKSave", true, memStream.ToArray(), "Banana Kong main save", GPGSnapshotConflictPolicy.MOST_RECENTLY_MODIFIED );
+            PlayGameServices.saveSnapshot( Constants.DEFAULT_SAVE_NAME, true, memStream.ToArray(), "Banana Kong main save", GPGSnapshotConflictPolicy.MOST_RECENTLY_MODIFIED );
         }
     }
 }

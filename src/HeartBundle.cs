@@ -18,10 +18,10 @@ public class HeartBundle : IAP
             getBarItem().Price.text = item.localizedPriceString;
             string title = item.localizedTitle;
             //Remove the text (name of the game) from the title
-            int index = title.IndexOf("(Banana Kong)");
+            int index = title.IndexOf(Constants.GAME_NAME_IN_PRODUCT_TITLE);
             if (index > 0)
             {
-                title = title.Remove(index, "(Banana Kong)".Length);
+                title = title.Remove(index, Constants.GAME_NAME_IN_PRODUCT_TITLE.Length);
             }
             getBarItem().Title.text = title;
             getBarItem().Description.text = item.localizedDescription;

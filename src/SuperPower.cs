@@ -15,15 +15,15 @@ public class SuperPower : UnlockableIAP
         if (purchasableItemById != null)
         {
             getBarItem().Price.text = purchasableItemById.localizedPriceString;
-            string text = purchasableItemById.localizedTitle;
+            string storeTitle = purchasableItemById.localizedTitle;
             // Removes the app name suffix from the store title. A match at index 0 is left as it
             // is.
-            int num = text.IndexOf("(Banana Kong)");
-            if (num > 0)
+            int index = storeTitle.IndexOf(Constants.GAME_NAME_IN_PRODUCT_TITLE);
+            if (index > 0)
             {
-                text = text.Remove(num, "(Banana Kong)".Length);
+                storeTitle = storeTitle.Remove(index, Constants.GAME_NAME_IN_PRODUCT_TITLE.Length);
             }
-            getBarItem().Title.text = text;
+            getBarItem().Title.text = storeTitle;
             getBarItem().Description.text = purchasableItemById.localizedDescription;
             getBarItem().Price.text = purchasableItemById.localizedPriceString;
         }

@@ -57,8 +57,8 @@ public class Item : MonoBehaviour, Buyable
     /// </summary>
     public virtual float getDiscountPrice()
     {
-        int num = (!Singleton<ShopManager>.Instance.megaSaleActive()) ? 1 : 2;
-        return getBasePrice() / (float)num;
+        int divisor = (!Singleton<ShopManager>.Instance.megaSaleActive()) ? 1 : 2;
+        return getBasePrice() / divisor;
     }
 
     public virtual float getBasePrice()
@@ -70,18 +70,18 @@ public class Item : MonoBehaviour, Buyable
     {
         // The price is truncated to an int, so 37.5 bananas costs 37. The profile value is written
         // only if the bananas were actually taken.
-        bool flag = Singleton<ShopManager>.Instance.substractBananas((int)getDiscountPrice());
-        if (flag)
+        bool bought = Singleton<ShopManager>.Instance.substractBananas((int)getDiscountPrice());
+        if (bought)
         {
             ProfileManager.setData(profileIndex, 1);
         }
-        return flag;
+        return bought;
     }
 
     public virtual bool canBuy()
     {
-        int num = Singleton<ShopManager>.Instance.currentBananas();
-        return getDiscountPrice() <= (float)num;
+        int bananas = Singleton<ShopManager>.Instance.currentBananas();
+        return getDiscountPrice() <= bananas;
     }
 
     /// <summary>

@@ -611,12 +611,12 @@ public class LoadOldData
             {
                 using (MemoryStream msDecrypt = new MemoryStream(EncryptedValue))
                 {
-                    using (CryptoStream csEncrypt = new CryptoStream(msDecrypt, cTransform, CryptoStreamMode.Read))
+                    using (CryptoStream csDecrypt = new CryptoStream(msDecrypt, cTransform, CryptoStreamMode.Read))
                     {
                         // A buffer the size of the ciphertext is large enough because CFB without
                         // padding never yields more bytes than it consumes.
                         byte[] fromEncrypt = new byte[EncryptedValue.Length];
-                        int count = csEncrypt.Read(fromEncrypt, 0, fromEncrypt.Length);
+                        int count = csDecrypt.Read(fromEncrypt, 0, fromEncrypt.Length);
                         // Only the bytes actually returned by Read are kept, so the string has no
                         // trailing zero bytes from the oversized buffer.
                         byte[] output = new byte[count];

@@ -17,7 +17,7 @@ public class MusicManager : Singleton<MusicManager>
 	void Start()
 	{
 		// Any stored value other than 1 counts as unmuted.
-		_mutedMusic = ProfileManager.getData( ProfileData.musicMuted ) == 1 ? true : false;
+		_mutedMusic = ProfileManager.getData( ProfileData.musicMuted ) == 1;
 
 		playMenuLoop();
 	}    

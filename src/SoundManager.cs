@@ -85,7 +85,7 @@ public class SoundManager : Singleton<SoundManager>
 
     void Start()
     {
-        _mutedSound = ProfileManager.getData(ProfileData.soundMuted) == 1 ? true : false;
+        _mutedSound = ProfileManager.getData(ProfileData.soundMuted) == 1;
     }
 
     public void playSound(AudioClip sound, bool keepAudioClip = false)
@@ -94,7 +94,7 @@ public class SoundManager : Singleton<SoundManager>
         if (sound && !this._mutedSound)
         {
             SoundObject _soundObject;
-            string _soundName = sound.ToString() as string;
+            string _soundName = sound.ToString();
 
             // The first play of a clip is never throttled; the cooldown only applies from the
             // second call.
@@ -116,7 +116,7 @@ public class SoundManager : Singleton<SoundManager>
             }
             else
             {
-                _soundObject = (SoundObject)this._coolDown[_soundName];
+                _soundObject = this._coolDown[_soundName];
                 // Repeats within 0.08 real seconds of the last accepted play are dropped, e.g.
                 // calls at 1.00 and 1.05 play once.
                 if (Time.realtimeSinceStartup - _soundObject._lastTimePlayed > COOLDOWN_VALUE)

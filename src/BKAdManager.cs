@@ -383,7 +383,7 @@ public class BKAdManager : Singleton<BKAdManager>
             if(_currentPromoType == PromoType.HEART_VIDEO){
                 int showFirstTime = ProfileManager.getData(ProfileData.showVideoAdFirstTime);
                 int goldenHeartsAcquired = ProfileManager.getData(ProfileData.goldenHeartAcquired);
-                if (showFirstTime == 0 && goldenHeartsAcquired == 5){
+                if (showFirstTime == 0 && goldenHeartsAcquired == Constants.START_HEARTS){
                     firstHeartPopUp = true;
                     showHeartVideo();
                 }
